@@ -1,0 +1,8 @@
+/// <summary>
+/// グラフ
+/// </summary>
+public enum GraphMode : byte
+{
+    New,
+    Old
+}

@@ -1,0 +1,7 @@
+/// <summary>
+/// Pause switch; Off is zero.
+/// </summary>
+public enum PauseState : byte
+{
+    Off, On
+}

@@ -1,0 +1,7 @@
+/// <summary>
+/// Peripheral power state; OFF is zero.
+/// </summary>
+public enum PeripheralState : byte
+{
+    OFF, ON
+}

@@ -1,0 +1,7 @@
+/// <summary>
+/// 検索モード
+/// </summary>
+public enum ScrollMode : byte
+{
+    None, Left, Right
+}

@@ -1,0 +1,4 @@
+/// <summary>
+/// Callback that returns the stored data.
+/// </summary>
+public delegate strData StrageMethod();

@@ -1,0 +1,7 @@
+/// <summary>
+/// Action chosen for the selected data.
+/// </summary>
+public enum enumFunctionSelect : byte
+{
+    Delete, Export
+}
