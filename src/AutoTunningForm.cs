@@ -4,6 +4,7 @@ using System.Text;
 using System.Windows.Forms;
 using System.Drawing;
 using System.Threading;
+using EPMon;
 
 /// <summary>
 /// オートチューニング用フォームクラス

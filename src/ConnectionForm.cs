@@ -5,6 +5,7 @@ using System.Diagnostics;
 using System.Drawing;
 using System.IO.Ports;
 using System.Windows.Forms;
+using EPMon;
 
 /// <summary>
 /// Dialog that lets the user pick a serial port, confirms the device answers a model-name query on
@@ -25,14 +26,14 @@ public class ConnectionForm : Form {
         this.lag = lag;
         // The jp layout is narrower: 150 wide with 65-wide buttons, against 270 and 125 for other
         // languages.
-        int cx = (lag.language == Lag.enumLanguage.jp) ? 150 : 270;
+        int cx = (lag.get_language() == Lag.langList.Japanese) ? 150 : 270;
         Size = new Size(cx, 100);
         FormBorderStyle = FormBorderStyle.None;
         StartPosition = FormStartPosition.CenterScreen;
         TopMost = true;
         for (int i = 0; i < btnFunction.Length; i++) {
             btnFunction[i] = new DesignedButton2();
-            cx = (lag.language == Lag.enumLanguage.jp) ? 65 : 125;
+            cx = (lag.get_language() == Lag.langList.Japanese) ? 65 : 125;
             btnFunction[i].Size = new Size(cx, 25);
             btnFunction[i].Location = new Point(10 + i * (btnFunction[i].Width + 5), Bottom - 35);
             btnFunction[i].Click += btnFunction_Click;
@@ -41,7 +42,7 @@ public class ConnectionForm : Form {
 
         btnFunction[0].Text = lag.get_string(Lag.strList.ConfConn);
         btnFunction[1].Text = lag.get_string(Lag.strList.Cancel);
-        int cy = (lag.language == Lag.enumLanguage.jp) ? 20 : 80;
+        int cy = (lag.get_language() == Lag.langList.Japanese) ? 20 : 80;
         cmbComport.Size = new Size(100, 25);
         cmbComport.Location = new Point(cy, 20);
         Controls.Add(cmbComport);

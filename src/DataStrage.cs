@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Windows.Forms;
+using EPMon;
 
 // Strage method should returns struct strData followings.
 // MV value and relating indicator are optional.

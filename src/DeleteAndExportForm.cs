@@ -4,6 +4,7 @@ using System.Collections.Generic;
 using System.Drawing;
 using System.IO;
 using System.Windows.Forms;
+using EPMon;
 
 
 public class DeleteAndExportForm : Form
@@ -30,8 +31,8 @@ public class DeleteAndExportForm : Form
     public DeleteAndExportForm(Lag lag, enumFunctionSelect select)
 	{
         this.lag = lag;
-        int BtnWidth = lag.language == Lag.enumLanguage.Japanese ? 70 : 80;
-        int width = lag.language == Lag.enumLanguage.Japanese ? 400 : 480;
+        int BtnWidth = lag.get_language() == Lag.langList.Japanese ? 70 : 80;
+        int width = lag.get_language() == Lag.langList.Japanese ? 400 : 480;
 
         enumSelect = select;
 

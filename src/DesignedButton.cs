@@ -120,7 +120,7 @@ public class DesignedButton : Button
         float fSize = 20f;
         SizeF stringSize;
         stringSize = new SizeF();
-        FontStyle fs = (lag.language == Lag.enumLanguage.Japanese) ? FontStyle.Bold : FontStyle.Bold;
+        FontStyle fs = (lag.get_language() == Lag.langList.Japanese) ? FontStyle.Bold : FontStyle.Bold;
         string hoge;
         // This starts at 20pt and shrinks by 0.1pt until the text fits within 90% of both sides; a
         // new Font is created on every step.
@@ -140,14 +140,14 @@ public class DesignedButton : Button
         // gives a 2.7px shift.
         float hj = Font.Size * 0.3f;
         PointF P2 = new PointF(P.X + hj, P.Y + hj);
-        Color c = (lag.language == Lag.enumLanguage.Japanese) ? Color.White : Color.Black; 
+        Color c = (lag.get_language() == Lag.langList.Japanese) ? Color.White : Color.Black; 
         //文字の描画
         hoge = (state == enumButtonState.Off) ? OnstrDrawString : OffstrDrawString;
         
         if (isMouseDown) { pevent.Graphics.DrawString(hoge, PaintFont, new SolidBrush(c), P); }
         else
         {
-            if (lag.language == Lag.enumLanguage.Japanese)
+            if (lag.get_language() == Lag.langList.Japanese)
             {
                 if (BackColor == Color.LightCoral) { pevent.Graphics.DrawString(hoge, PaintFont, new SolidBrush(Color.Red), P2); }
                 else { pevent.Graphics.DrawString(hoge, PaintFont, new SolidBrush(Color.DarkGray), P2); }

@@ -10,7 +10,7 @@ using System.Drawing.Text;
 
 using System.Drawing.Drawing2D;
 
-using CommonLib.NewParams;
+using EPMon;
 
 /// <summary>
 /// Plots SV, PV and MV in a 600 × 500 PictureBox, over 12 time divisions and 10 temperature
@@ -175,7 +175,7 @@ public class GraphPanel : System.Windows.Forms.Panel
     private void btnRightEnd_Click(object sender, EventArgs e)
     {
         DateTime dtNewest = new DateTime();
-        if (Mode == GraphMode.このメーカ)
+        if (Mode == GraphMode.New)
         {
             // Needs at least two samples. Walking back from the end, keys earlier than the cutoff
             // in the loop condition are skipped.
@@ -211,7 +211,7 @@ public class GraphPanel : System.Windows.Forms.Panel
     private void btnLeftEnd_Click(object sender, EventArgs e)
     {
         DateTime dtOldest = new DateTime();
-        if (Mode == GraphMode.このメーカ)
+        if (Mode == GraphMode.New)
         {
             // Needs at least two samples. Walking forward, keys earlier than the cutoff in the
             // loop condition are skipped.
@@ -268,7 +268,7 @@ public class GraphPanel : System.Windows.Forms.Panel
                 ScrollTimer.Stop();
                 break;
             case ScrollMode.Left:
-                if (Mode == GraphMode.このメーカ)
+                if (Mode == GraphMode.New)
                 {
                     // With no data the tick returns before Refresh, and the timer keeps running.
                     if (lstData.Count <= 0)
@@ -302,7 +302,7 @@ public class GraphPanel : System.Windows.Forms.Panel
                 }
                 break;
             case ScrollMode.Right:
-                if (Mode == GraphMode.このメーカ)
+                if (Mode == GraphMode.New)
                 {
                     if (lstData.Count <= 0)
                     {
@@ -824,7 +824,7 @@ public class GraphPanel : System.Windows.Forms.Panel
     private void DrawData(PaintEventArgs e)                                                                     //点描画
     {
         #region カスタマイズ
-        if (Mode == GraphMode.このメーカ)
+        if (Mode == GraphMode.New)
         {
             if (lstData.Count <= 1)
             {
@@ -1020,7 +1020,7 @@ public class GraphPanel : System.Windows.Forms.Panel
             mode = value;
             // Live mode repaints the plot every 3 s. Other modes stop that timer and use a
             // different background.
-            if (mode == GraphMode.このメーカ)
+            if (mode == GraphMode.New)
             {
                 PB.BackColor = Color.White;
                 tm.Start();
@@ -1046,7 +1046,7 @@ public class GraphPanel : System.Windows.Forms.Panel
     private void tm_Tick(object sender, EventArgs e)
     {
         // Only PB is repainted, so this timer does not redraw the axis labels drawn by OnPaint.
-        if (mode == GraphMode.このメーカ)
+        if (mode == GraphMode.New)
         {
             PB.Refresh();
         }
@@ -1057,7 +1057,7 @@ public class GraphPanel : System.Windows.Forms.Panel
     public void AutoScale()
     {
         DateTime dtOldest, dtNewest;
-        if (Mode == GraphMode.このメーカ)
+        if (Mode == GraphMode.New)
         {
             if (lstData.Keys.Count <= 1)
             {
@@ -1149,7 +1149,7 @@ public class GraphPanel : System.Windows.Forms.Panel
         // Assigned after timeScale, so the rounding and endTime use the new scale.
         StartTime = dtOldest;
         float minMax;
-        if (Mode == GraphMode.このメーカ)
+        if (Mode == GraphMode.New)
         {
             minMax = strTemperature.NewMax - strTemperature.NewMin;
         }
@@ -1179,7 +1179,7 @@ public class GraphPanel : System.Windows.Forms.Panel
         {
             tempScale = enumTempScale.Cd20;
         }
-        if (Mode == GraphMode.このメーカ)
+        if (Mode == GraphMode.New)
         {
             // The view starts one division below the minimum, so the lowest trace is not on the
             // bottom edge. Example: min 20 and max 60 give a range of 40, Cd5 and a start of 15.
@@ -1211,7 +1211,7 @@ public class GraphPanel : System.Windows.Forms.Panel
             DateTime spot = StartTime + new TimeSpan(0, 0, Horizontal);
 
             int index;
-            if (Mode == GraphMode.このメーカ)
+            if (Mode == GraphMode.New)
             {
                 index = lstData.IndexOfKey(spot);
                 if (index < 0)

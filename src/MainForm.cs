@@ -7,6 +7,7 @@ using System.Windows.Forms;
 using System.Runtime.InteropServices;
 using System.Threading;
 using System.Text;
+using EPMon;
 
 public class MainForm : Form
 {
@@ -110,8 +111,8 @@ public class MainForm : Form
         this.lag = lag;
 
         // Button width and form width follow the UI language: English labels get wider buttons.
-        int Width = lag.language == Lag.langList.Japanese ? 80 : 114;
-        int FormWidth = lag.language == Lag.langList.Japanese ? 900 : 960;
+        int Width = lag.get_language() == Lag.langList.Japanese ? 80 : 114;
+        int FormWidth = lag.get_language() == Lag.langList.Japanese ? 900 : 960;
 
         // The SV entry starts limited to -40.0 to 99.9; ComStart later replaces these limits with
         // values read from the controller.
@@ -350,7 +351,7 @@ public class MainForm : Form
         // Communication Control Button
         String btnName;
 
-        if (lag.language == Lag.langList.Japanese)
+        if (lag.get_language() == Lag.langList.Japanese)
         {
             btnName = lag.get_string(Lag.strList.Communication);
             btnName += lag.get_string(Lag.strList.start);
@@ -369,7 +370,7 @@ public class MainForm : Form
 
         // Temperature Control Button
         
-        if (lag.language == Lag.langList.Japanese)
+        if (lag.get_language() == Lag.langList.Japanese)
         {
             btnName = lag.get_string(Lag.strList.Operation);
             btnName += lag.get_string(Lag.strList.start);
@@ -745,7 +746,7 @@ public class MainForm : Form
                     switch (state)
                     {
                         case AlarmState.A_0:
-                            if (val == AlarmSetReset.ON)
+                            if (val == AlarmSetReset.Set)
                             {
                                 btnAlarm.BackColor = Color.LightSalmon;
                                 value = AlmOccur;
@@ -758,7 +759,7 @@ public class MainForm : Form
                             break;
 
                         case AlarmState.A_1:
-                            if (val == AlarmSetReset.ON)
+                            if (val == AlarmSetReset.Set)
                             {
                                 btnAlarm.BackColor = Color.LightSalmon;
                                 value = AlmOccur;
@@ -771,7 +772,7 @@ public class MainForm : Form
                             break;
 
                         case AlarmState.A_2:
-                            if (val == AlarmSetReset.ON)
+                            if (val == AlarmSetReset.Set)
                             {
                                 btnAlarm.BackColor = Color.LightSalmon;
                                 value = AlmOccur;
@@ -784,7 +785,7 @@ public class MainForm : Form
                             break;
 
                         case AlarmState.A_5:
-                            if (val == AlarmSetReset.ON)
+                            if (val == AlarmSetReset.Set)
                             {
                                 btnAlarm.BackColor = Color.LightSalmon;
                                 value = AlmOccur;
@@ -797,7 +798,7 @@ public class MainForm : Form
                             break;
 
                         case AlarmState.A_14:
-                            if (val == AlarmSetReset.ON)
+                            if (val == AlarmSetReset.Set)
                             {
                                 btnAlarm.BackColor = Color.LightSalmon;
                                 value = Occurred;
@@ -810,7 +811,7 @@ public class MainForm : Form
                             break;
 
                         case AlarmState.F_0:
-                            if (val == AlarmSetReset.ON)
+                            if (val == AlarmSetReset.Set)
                             {
                                 btnAlarm.BackColor = Color.LightSalmon;
                                 value = Occurred;
@@ -823,7 +824,7 @@ public class MainForm : Form
                             break;
 
                         case AlarmState.F_1:
-                            if (val == AlarmSetReset.ON)
+                            if (val == AlarmSetReset.Set)
                             {
                                 btnAlarm.BackColor = Color.LightSalmon;
                                 value = Occurred;
@@ -836,7 +837,7 @@ public class MainForm : Form
                             break;
 
                         case AlarmState.F_7:
-                            if (val == AlarmSetReset.ON)
+                            if (val == AlarmSetReset.Set)
                             {
                                 btnAlarm.BackColor = Color.LightSalmon;
                                 value = Worked;
@@ -849,7 +850,7 @@ public class MainForm : Form
                             break;
 
                         case AlarmState.F_12:
-                            if (val == AlarmSetReset.ON)
+                            if (val == AlarmSetReset.Set)
                             {
                                 btnAlarm.BackColor = Color.LightSalmon;
                                 value = Occurred;
@@ -862,7 +863,7 @@ public class MainForm : Form
                             break;
 
                         case AlarmState.A_4:
-                            if (val == AlarmSetReset.ON)
+                            if (val == AlarmSetReset.Set)
                             {
                                 btnAlarm.BackColor = Color.LightSalmon;
                                 value = AlmOccur;

@@ -1,6 +1,7 @@
 using System;
 using System.Drawing;
 using System.Windows.Forms;
+using EPMon;
 
 /// <summary>
 /// One settings row for a single device register: a label, an editor (a text box or a combo box), a
@@ -179,7 +180,7 @@ public class ParameterPanel : Panel
         // Only RTO and LTI get a label here. Any other equipment type leaves the label empty.
         if (address == 14)
         {
-            if (Equipment == enumEquipment.RTO)
+            if (Equipment == enumEquipment.NCB)
             {
                 strItem = "ｵｰﾄﾁｭｰﾆﾝｸﾞ結果:";
             }
@@ -311,7 +312,7 @@ public class ParameterPanel : Panel
         // uses bits 1, 3, 5 and 7.
         if (address == 32)
         {
-            if (Equipment == enumEquipment.RTO)
+            if (Equipment == enumEquipment.NCB)
             {
                 if (Bit == 0)
                 {
@@ -359,7 +360,7 @@ public class ParameterPanel : Panel
 
         if (address == 33)
         {
-            if (Equipment == enumEquipment.RTO)
+            if (Equipment == enumEquipment.NCB)
             {
                 if (Bit == 0)
                 {
@@ -439,7 +440,7 @@ public class ParameterPanel : Panel
         // branch.
         if (address == 72)
         {
-            if (Equipment == enumEquipment.RTO)
+            if (Equipment == enumEquipment.NCB)
             {
                 strItem = "冷凍機保護ﾃﾞｨﾚｲ:";
             }
@@ -453,7 +454,7 @@ public class ParameterPanel : Panel
 
         if (address == 74)
         {
-            if (Equipment == enumEquipment.RTO)
+            if (Equipment == enumEquipment.NCB)
             {
                 strItem = "冷凍機動作設定:";
             }
@@ -465,7 +466,7 @@ public class ParameterPanel : Panel
 
         if (address == 76)
         {
-            if (Equipment == enumEquipment.RTO)
+            if (Equipment == enumEquipment.NCB)
             {
                 strItem = "状態維持下限①:";
                 strUnit = "[℃]";
@@ -479,7 +480,7 @@ public class ParameterPanel : Panel
 
         if (address == 78)
         {
-            if (Equipment == enumEquipment.RTO)
+            if (Equipment == enumEquipment.NCB)
             {
                 strItem = "状態維持上限①:";
                 strUnit = "[℃]";
@@ -493,7 +494,7 @@ public class ParameterPanel : Panel
 
         if (address == 80)
         {
-            if (Equipment == enumEquipment.RTO)
+            if (Equipment == enumEquipment.NCB)
             {
                 strItem = "状態維持下限②:";
                 strUnit = "[℃]";
@@ -512,7 +513,7 @@ public class ParameterPanel : Panel
 
         if (address == 36)
         {
-            if (Equipment == enumEquipment.RTO)
+            if (Equipment == enumEquipment.NCB)
             {
                 strItem = "ﾎﾟﾝﾌﾟｱﾗｰﾑ検出時間:";
                 strUnit = "[分]";
@@ -563,7 +564,7 @@ public class ParameterPanel : Panel
         // Only RTO gets a label here. For other equipment the row has no label or unit.
         if (address == 92)
         {
-            if (Equipment == enumEquipment.RTO)
+            if (Equipment == enumEquipment.NCB)
             {
                 strItem = "冷却動作保障ﾌﾗｸﾞ:";
             }
@@ -643,7 +644,7 @@ public class ParameterPanel : Panel
 
         if (address == 120)
         {
-            if (Equipment == enumEquipment.RTO)
+            if (Equipment == enumEquipment.NCB)
             {
                 strItem = "P(結果、冷却無):";
             }
@@ -657,7 +658,7 @@ public class ParameterPanel : Panel
 
         if (address == 122)
         {
-            if (Equipment == enumEquipment.RTO)
+            if (Equipment == enumEquipment.NCB)
             {
                 strItem = "I(結果、冷却無):";
             }
@@ -671,7 +672,7 @@ public class ParameterPanel : Panel
 
         if (address == 124)
         {
-            if (Equipment == enumEquipment.RTO)
+            if (Equipment == enumEquipment.NCB)
             {
                 strItem = "D(結果、冷却無):";
             }
@@ -685,7 +686,7 @@ public class ParameterPanel : Panel
 
         if (address == 126)
         {
-            if (Equipment == enumEquipment.RTO)
+            if (Equipment == enumEquipment.NCB)
             {
                 strItem = "ARW(結果、冷却無):";
             }
@@ -771,7 +772,7 @@ public class ParameterPanel : Panel
 
         if (address == 152)
         {
-            if (Equipment == enumEquipment.RTO)
+            if (Equipment == enumEquipment.NCB)
             {
                 strItem = "P(結果、冷却有):";
             }
@@ -785,7 +786,7 @@ public class ParameterPanel : Panel
 
         if (address == 154)
         {
-            if (Equipment == enumEquipment.RTO)
+            if (Equipment == enumEquipment.NCB)
             {
                 strItem = "I(結果、冷却有):";
             }
@@ -799,7 +800,7 @@ public class ParameterPanel : Panel
 
         if (address == 156)
         {
-            if (Equipment == enumEquipment.RTO)
+            if (Equipment == enumEquipment.NCB)
             {
                 strItem = "D(結果、冷却有):";
             }
@@ -813,7 +814,7 @@ public class ParameterPanel : Panel
 
         if (address == 158)
         {
-            if (Equipment == enumEquipment.RTO)
+            if (Equipment == enumEquipment.NCB)
             {
                 strItem = "ARW(結果、冷却有):";
             }
@@ -827,7 +828,7 @@ public class ParameterPanel : Panel
 
         if (address == 160)
         {
-            if (Equipment == enumEquipment.RTO)
+            if (Equipment == enumEquipment.NCB)
             {
                 strItem = "CTP設定:";
             }
@@ -840,7 +841,7 @@ public class ParameterPanel : Panel
 
         if (address == 162)
         {
-            if (Equipment == enumEquipment.RTO)
+            if (Equipment == enumEquipment.NCB)
             {
                 strItem = "CTP温度:";
                 strUnit = "[℃]";
@@ -854,7 +855,7 @@ public class ParameterPanel : Panel
 
         if (address == 164)
         {
-            if (Equipment == enumEquipment.RTO)
+            if (Equipment == enumEquipment.NCB)
             {
                 strItem = "CTP動作隙間:";
                 strUnit = "[℃]";
@@ -868,7 +869,7 @@ public class ParameterPanel : Panel
 
         if (address == 166)
         {
-            if (Equipment == enumEquipment.RTO)
+            if (Equipment == enumEquipment.NCB)
             {
                 strItem = "CTPﾋｰﾀ出力割合:";
                 strUnit = "[%]";
@@ -882,7 +883,7 @@ public class ParameterPanel : Panel
 
         if (address == 168)
         {
-            if (Equipment == enumEquipment.RTO)
+            if (Equipment == enumEquipment.NCB)
             {
                 strItem = "CTP時間:";
                 strUnit = "[分]";
@@ -896,7 +897,7 @@ public class ParameterPanel : Panel
 
         if (address == 170)
         {
-            if (Equipment == enumEquipment.RTO)
+            if (Equipment == enumEquipment.NCB)
             {
                 strItem = "CTP上限温度:";
                 strUnit = "[℃]";

@@ -4,6 +4,7 @@ using System.Text;
 using System.Drawing;
 using System.Windows.Forms;
 using System.IO;
+using EPMon;
 
 /// <summary>
 /// A settings window for NCB or LTI controllers. Each panel in pp holds one parameter at a device

@@ -5,6 +5,7 @@ using System.IO;
 using System.Threading;
 using System.Windows.Forms;
 using System.Drawing;
+using EPMon;
 
 /// <summary>
 /// 周辺機器操作フォームクラス

@@ -1,6 +1,6 @@
 using System.Windows.Forms;
 using System.Drawing;
-using SGDoubleBuffered;
+using EPMon;
 using System;
 using System.Threading;
 using System.Runtime.InteropServices;

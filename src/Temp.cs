@@ -7,6 +7,7 @@ using System.Linq;
 using System.Text;
 using System.Threading;
 using System.Windows.Forms;
+using EPMon;
 
 
 /// <summary>
@@ -2536,7 +2537,7 @@ public class Temp:SerialPort
             // On any communication failure ReadWrite returns Dunny, four '0' characters, which
             // every decoder below turns into 0.
             byte[] recieveMessage = ReadWrite(Addr, RW.Read, Dunny);
-            if (eqp == enumEquipment.NCB260)
+            if (eqp == enumEquipment.NCB)
             {
                 switch (index)
                 {

@@ -4,6 +4,7 @@ using System.Drawing;
 using System.ComponentModel;
 using System.Diagnostics;
 using System.Reflection;
+using EPMon;
 
 /// <summary>
 /// Fixed-size About window showing the version fields read from this assembly's file.

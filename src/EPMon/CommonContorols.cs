@@ -349,7 +349,7 @@ namespace EPMon
             int len = moji.Length;
             int fsize = 8;
 
-            if (lag.get_language() == Lag.enumLanguage.Japanese)
+            if (lag.get_language() == Lag.langList.Japanese)
             {
 
                 if (len > 20) fsize = 8;
@@ -396,7 +396,7 @@ namespace EPMon
 
             // Japanese text is white with a dark grey shadow; other languages are black with no
             // shadow.
-            if (lag.get_language() == Lag.enumLanguage.Japanese)
+            if (lag.get_language() == Lag.langList.Japanese)
             {
                 style = FontStyle.Bold;
                 color = Color.White;
@@ -416,7 +416,7 @@ namespace EPMon
             }
             else
             {
-                if (lag.get_language() == Lag.enumLanguage.Japanese)
+                if (lag.get_language() == Lag.langList.Japanese)
                 {
                     e.Graphics.DrawString(moji,
                                             new Font(font, fsize, style),
