@@ -269,10 +269,10 @@ public class DeleteAndExportForm : Form
         SortedList<DateTime, string> lst = new SortedList<DateTime, string>();
         foreach (string file in files)
         {            
-            // Only the fixed lowercase prefix is stripped, so the remaining path must reduce to
+            // Only the history folder's prefix is stripped, so the remaining path must reduce to
             // six underscore-separated numbers, e.g. "2023年4月5日6時7分8秒.csv" becomes
             // "2023_4_5_6_7_8". Any other name makes Convert.ToInt32 throw.
-            string s = file.Replace("c:\\Epmon\\HistoricalData\\", "");
+            string s = file.Replace(PathName.HistoricalData, "");
             s = s.Replace(".csv", "");
             s = s.Replace("年","_");
             s = s.Replace("月","_");
@@ -459,7 +459,7 @@ public class DeleteAndExportForm : Form
             cnt1++;
         }
         pb.Value = 100;
-        MessageBoxTimeout.Show(cnt2.ToString() + lag.get_string(Lag.strList.EndDel), lag.get_string(Lag.strList.Notice), MessageBoxButtons.OK, MessageBoxIcon.Warning, 5000);
+        MessageBoxTimeout.Show(cnt2.ToString() + lag.get_string(Lag.strList.FinishExp), lag.get_string(Lag.strList.Notice), MessageBoxButtons.OK, MessageBoxIcon.Warning, 5000);
     }
     private void Delete()
     {

@@ -43,14 +43,16 @@ public class DesignedButton : Button
         }
     }
     /// <summary>
-    /// This hides Control.Text rather than overriding it. The setter ignores the value, so captions
-    /// come only from the constructor string.
+    /// This hides Control.Text rather than overriding it. The setter takes the captions in the
+    /// constructor's "Off,On" form.
     /// </summary>
     public string Text
     {
         get { return OnstrDrawString + "," + OffstrDrawString; }
         set 
         {
+            OffstrDrawString = value.Split(',')[0];
+            OnstrDrawString = value.Split(',')[1];
             this.Refresh();
         }
     }

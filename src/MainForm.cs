@@ -35,6 +35,7 @@ public class MainForm : Form
     ToolStripMenuItem comportMenuItem;
     ToolStripMenuItem intervalMenuItem;
     ToolStripMenuItem stepMenuItem;
+    ToolStripMenuItem languageMenuItem;
     ToolStripMenuItem helpMenuItem;
     ToolStripMenuItem subhelpMenuItem;
     ToolStripMenuItem versionMenuItem;
@@ -98,6 +99,7 @@ public class MainForm : Form
     ConnectionForm cf;
     IntervalForm intForm;
     VersionForm vf;
+    LanguageForm languageForm;
 
     Mutex mtx = new Mutex();
     IAsyncResult ar;
@@ -244,6 +246,13 @@ public class MainForm : Form
 
         settingMenuItem.DropDownItems.Add( stepMenuItem );
 
+        // ->言語設定
+        languageMenuItem = new ToolStripMenuItem();
+        languageMenuItem.Text = lag.get_string( Lag.strList.Language );
+        languageMenuItem.Click += new EventHandler( languageMenuItem_Click );
+
+        settingMenuItem.DropDownItems.Add( languageMenuItem );
+
         // Help
         helpMenuItem = new ToolStripMenuItem();
         helpMenuItem.Text = lag.get_string( Lag.strList.Help_H );
@@ -349,43 +358,10 @@ public class MainForm : Form
         }
 
         // Communication Control Button
-        String btnName;
-
-        if (lag.get_language() == Lag.langList.Japanese)
-        {
-            btnName = lag.get_string(Lag.strList.Communication);
-            btnName += lag.get_string(Lag.strList.start);
-            btnName += ",";
-            btnName += lag.get_string(Lag.strList.Communication);
-            btnName += lag.get_string(Lag.strList.stop);
-        }
-        else
-        {
-            btnName = lag.get_string(Lag.strList.Connection);
-            btnName += ",";
-            btnName += lag.get_string(Lag.strList.DisConnection);
-        }
-
-        btnFunction[0] = new DesignedButton( lag, btnName );
+        btnFunction[0] = new DesignedButton( lag, CommunicationButtonName() );
 
         // Temperature Control Button
-        
-        if (lag.get_language() == Lag.langList.Japanese)
-        {
-            btnName = lag.get_string(Lag.strList.Operation);
-            btnName += lag.get_string(Lag.strList.start);
-            btnName += ",";
-            btnName += lag.get_string(Lag.strList.Operation);
-            btnName += lag.get_string(Lag.strList.stop);
-        }
-            
-        else
-        {
-            btnName = lag.get_string(Lag.strList.Operation);
-            btnName += ",";
-            btnName += lag.get_string(Lag.strList.Stop);
-        }
-        btnFunction[1] = new DesignedButton(lag, btnName);
+        btnFunction[1] = new DesignedButton( lag, OperationButtonName() );
 
         for (int i = 0; i < btnFunction.Length; i++)
         {
@@ -456,6 +432,55 @@ public class MainForm : Form
         this.Controls.Add( pnlStatus );
 
         this.Load += new EventHandler( MainForm_Load );
+    }
+
+    /// <summary>
+    /// Caption of the Communication button in lag's language, as "Off,On".
+    /// </summary>
+    private string CommunicationButtonName()
+    {
+        String btnName;
+
+        if (lag.get_language() == Lag.langList.Japanese)
+        {
+            btnName = lag.get_string(Lag.strList.Communication);
+            btnName += lag.get_string(Lag.strList.start);
+            btnName += ",";
+            btnName += lag.get_string(Lag.strList.Communication);
+            btnName += lag.get_string(Lag.strList.stop);
+        }
+        else
+        {
+            btnName = lag.get_string(Lag.strList.Connection);
+            btnName += ",";
+            btnName += lag.get_string(Lag.strList.DisConnection);
+        }
+        return btnName;
+    }
+
+    /// <summary>
+    /// Caption of the Operation button in lag's language, as "Off,On".
+    /// </summary>
+    private string OperationButtonName()
+    {
+        String btnName;
+        
+        if (lag.get_language() == Lag.langList.Japanese)
+        {
+            btnName = lag.get_string(Lag.strList.Operation);
+            btnName += lag.get_string(Lag.strList.start);
+            btnName += ",";
+            btnName += lag.get_string(Lag.strList.Operation);
+            btnName += lag.get_string(Lag.strList.stop);
+        }
+            
+        else
+        {
+            btnName = lag.get_string(Lag.strList.Operation);
+            btnName += ",";
+            btnName += lag.get_string(Lag.strList.Stop);
+        }
+        return btnName;
     }
 
     private void MainForm_Load( object sender, EventArgs e )
@@ -1289,6 +1314,57 @@ public class MainForm : Form
     private void stepMenuItem_MouseEnter(object sender, EventArgs e)
     {
 
+    }
+
+    private void languageMenuItem_Click( object sender, EventArgs e )
+    {
+        if (languageForm == null || languageForm.IsDisposed)
+        {
+            languageForm = new LanguageForm( lag );
+            languageForm.ChangeLanguage += new LanguageForm.IntervalTimeChangeEventHandler( languageForm_ChangeLanguage );
+        }
+
+        languageForm.Show();
+    }
+
+    // lag already holds the chosen language; the main window's texts are set again from it, and
+    // the forms opened afterwards read it too.
+    void languageForm_ChangeLanguage( Lag.langList language )
+    {
+        fileMenuItem.Text = lag.get_string( Lag.strList.File );
+        importMenuItem.Text = lag.get_string( Lag.strList.Import );
+        importEndMenuItem.Text = lag.get_string( Lag.strList.EndImpDisp );
+        exportMenuItem.Text = lag.get_string( Lag.strList.Export_E );
+        printMenuItem.Text = lag.get_string( Lag.strList.ScreenPrn );
+        fileMenuItem.DropDownItems[ fileMenuItem.DropDownItems.Count - 1 ].Text = lag.get_string( Lag.strList.End_X );
+        settingMenuItem.Text = lag.get_string( Lag.strList.Config );
+        comportMenuItem.Text = lag.get_string( Lag.strList.CommPort );
+        intervalMenuItem.Text = lag.get_string( Lag.strList.RecIntrval );
+        stepMenuItem.Text = lag.get_string( Lag.strList.StepSet );
+        languageMenuItem.Text = lag.get_string( Lag.strList.Language );
+        helpMenuItem.Text = lag.get_string( Lag.strList.Help_H );
+        subhelpMenuItem.Text = lag.get_string( Lag.strList.Help_L );
+        versionMenuItem.Text = lag.get_string( Lag.strList.Version );
+
+        gb.Text = lag.get_string( Lag.strList.Temp );
+        lblSV.Text = lag.get_string( Lag.strList.SetVal );
+        lblPV.Text = lag.get_string( Lag.strList.MesVal );
+        lblMV.Text = lag.get_string( Lag.strList.ManipVal );
+
+        btnFunction[0].Text = CommunicationButtonName();
+        btnFunction[1].Text = OperationButtonName();
+        // set_str also restores the default size and colour, so both are kept.
+        Color alarmColor = btnAlarm.BackColor;
+        btnFit.set_str( lag, lag.get_string( Lag.strList.AutoScale ) );
+        btnAlarm.set_str( lag, lag.get_string( Lag.strList.AlarmHis ) );
+        btnFit.Size = btnAlarm.Size = btnFunction[0].Size;
+        btnAlarm.BackColor = alarmColor;
+
+        if (temp != null && GP.Mode == GraphMode.New)
+        {
+            this.Text = temp.ModelName + lag.get_string( Lag.strList.RealTimeMes );
+        }
+        this.Refresh();
     }
 
     private void helpMenuItem_Click(object sender, EventArgs e)

@@ -7,21 +7,35 @@ using System.Runtime;
 public static class PathName
 {
     /// <summary>
-    /// Every path ends in a backslash, so callers can append a file name directly without adding a
+    /// Every path ends in a separator, so callers can append a file name directly without adding a
     /// separator.
     /// </summary>
-    public static string PrgSettingPath = @"c:\Epmon\PrgSettings\";
-    public static string AlarmLogPath = @"c:\Epmon\AlarmLog\";
-    public static string InitSettingPath = @"c:\Epmon\InitSetting\";
-    public static string ExceptionLog = @"c:\Epmon\ExceptionLog\";
-    public static string HistoricalData = @"c:\Epmon\HistoricalData\";
-    public static string PictureData = @"c:\Epmon\PictureData\";
-    public static string EEPROM = @"c:\Epmon\EEPROM\";
-    public static string Help = @"c:\Epmon\Help\";
-    public static string ParameterPathForNCB = "c:\\Epmon\\ParamterForNCB\\";
-    public static string ParameterPathForLTI = "c:\\Epmon\\ParamterForLTI\\";
-    public static string AutoTunning = "c:\\Epmon\\AutoTunning\\";
-    public static string Debug = "c:\\Epmon\\Debug\\";
+    public static string PrgSettingPath = Local(@"c:\Epmon\PrgSettings\");
+    public static string AlarmLogPath = Local(@"c:\Epmon\AlarmLog\");
+    public static string InitSettingPath = Local(@"c:\Epmon\InitSetting\");
+    public static string ExceptionLog = Local(@"c:\Epmon\ExceptionLog\");
+    public static string HistoricalData = Local(@"c:\Epmon\HistoricalData\");
+    public static string PictureData = Local(@"c:\Epmon\PictureData\");
+    public static string EEPROM = Local(@"c:\Epmon\EEPROM\");
+    public static string Help = Local(@"c:\Epmon\Help\");
+    public static string ParameterPathForNCB = Local("c:\\Epmon\\ParamterForNCB\\");
+    public static string ParameterPathForLTI = Local("c:\\Epmon\\ParamterForLTI\\");
+    public static string AutoTunning = Local("c:\\Epmon\\AutoTunning\\");
+    public static string Debug = Local("c:\\Epmon\\Debug\\");
+
+    /// <summary>
+    /// On Windows the folder as written. Elsewhere a backslash is no separator, so the same tree is
+    /// made below the working folder: @"c:\Epmon\HistoricalData\" becomes
+    /// "(working folder)/Epmon/HistoricalData/".
+    /// </summary>
+    private static string Local(string windowsPath)
+    {
+        if (Path.DirectorySeparatorChar == '\\')
+        {
+            return windowsPath;
+        }
+        return Path.GetFullPath(windowsPath.Substring(3).Replace('\\', '/'));
+    }
 
     /// <summary>
     /// EPMonフォルダを初期化
