@@ -8,6 +8,9 @@ using System.Windows.Forms;
 using EPMon;
 using Xunit;
 
+// The program keeps its settings in static classes and its files in one folder tree.
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
 public class MainWindowTests
 {
     public MainWindowTests()
@@ -16,11 +19,12 @@ public class MainWindowTests
         Thread.CurrentThread.CurrentCulture = CultureInfo.InvariantCulture;
     }
 
-    internal static object Private(object o, string name)
+    // Reads a private field, or calls a private method, of the program's own classes.
+    internal static object Private(object o, string name, params object[] args)
     {
         var flags = BindingFlags.NonPublic | BindingFlags.Instance;
         var field = o.GetType().GetField(name, flags);
-        return field != null ? field.GetValue(o) : o.GetType().GetMethod(name, flags, null, Type.EmptyTypes, null).Invoke(o, null);
+        return field != null ? field.GetValue(o) : o.GetType().GetMethod(name, flags).Invoke(o, args.Length == 0 ? null : args);
     }
 
     [Fact]
