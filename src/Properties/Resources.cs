@@ -4,7 +4,7 @@ using System.Reflection;
 namespace EPMon.Properties;
 
 /// <summary>
-/// Pictures embedded in the program. graph.ico and bmpGraph.bmp are blank placeholders.
+/// Pictures embedded in the program. graph.ico and bmpGraph.png are blank placeholders.
 /// </summary>
 internal static class Resources
 {
@@ -15,6 +15,6 @@ internal static class Resources
 
     internal static Bitmap bmpGraph
     {
-        get { return new Bitmap(Assembly.GetExecutingAssembly().GetManifestResourceStream("EPMon.Properties.bmpGraph.bmp")); }
+        get { return new Bitmap(Assembly.GetExecutingAssembly().GetManifestResourceStream("EPMon.Properties.bmpGraph.png")); }
     }
 }
