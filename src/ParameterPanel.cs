@@ -1097,9 +1097,10 @@ public class ParameterPanel : Panel
                     return array;
                 }
 
-                // Integer input is zero-padded to four digits. For example, 7 becomes "0007".
+                // Integer input is zero-padded to four digits. For example, 7 becomes "0007". As in
+                // the decimal branch, a negative value uses one fewer digit: -5 becomes "-005".
                 int value = Convert.ToInt32(textBox.Text);
-                string text2 = $"{value:0000}";
+                string text2 = !(value < 0) ? $"{value:0000}" : $"{value:000}";
                 byte[] array2 = new byte[4];
                 for (int j = 0; j < array2.Length; j++)
                 {

@@ -115,9 +115,9 @@ public class PeripheralOperation : Form
             }));
             this.EndInvoke(this.ar);
         }
-        // The constructor's third parameter is the pump and the fourth the valve, so button 2 is
-        // stored as Pump and button 3 as Valve.
-        StorageData strPeriState = new StorageData(pv, StateArray[0], StateArray[1], StateArray[2], StateArray[3]);
+        // The constructor's third parameter is the pump and the fourth the valve, so button 3 (the
+        // pump) goes third and button 2 (the solenoid valve) fourth.
+        StorageData strPeriState = new StorageData(pv, StateArray[0], StateArray[1], StateArray[3], StateArray[2]);
         this.lstStorageData.Add(strPeriState);
         lock (this.lockObj)
         {
