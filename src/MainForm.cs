@@ -732,8 +732,8 @@ public class MainForm : Form
         RecieveTime = DateTime.Now;
 
         // The handler may be raised from a non-UI thread, so the work is marshalled with
-        // BeginInvoke. EndInvoke then blocks the caller until the UI has handled the alarm. If
-        // this handler ever runs on the UI thread itself, that wait cannot complete.
+        // BeginInvoke. It is not waited for: Temp raises Alarm while it holds its lock, and the UI
+        // may need that lock to stop the step program (sf.Stop sends Stop to the device).
         ar = this.BeginInvoke(
             new MyDelegate(
                 () =>
@@ -916,8 +916,6 @@ public class MainForm : Form
                 }
             )
         );
-
-        this.EndInvoke( ar );
     }
 
     // 通信ブラックアウト時のイベント呼び出し

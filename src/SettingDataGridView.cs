@@ -223,8 +223,8 @@ public class SettingDataGridView : DataGridView
             case 2:
                 try
                 {
-                    // Accepted temperature range is -40.0 to 150.0; a value outside it is reverted
-                    // to the value held before editing.
+                    // Accepted temperature range is -40.0 to 150.0; a value outside it, or one that is
+                    // not a number, is reverted to the value held before editing.
                     if (Convert.ToSingle(this.CurrentCell.Value) < -40.0f || Convert.ToSingle(this.CurrentCell.Value) > 150.0f)
                     {
                         MessageBox.Show(lag.get_string(Lag.strList.SettingRange));
@@ -239,6 +239,7 @@ public class SettingDataGridView : DataGridView
                 catch (FormatException fe)
                 {
                     MessageBox.Show(fe.Message);
+                    this.CurrentCell.Value = this.formerColumnTemp;
                 }
                 finally
                 {

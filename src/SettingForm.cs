@@ -416,11 +416,16 @@ public class SettingForm : Form
         {
             return;
         }
+        SortedSet<int> S = new SortedSet<int>();
         foreach (DataGridViewCell c in SDG.SelectedCells)
         {
-            // Each removal shifts later rows up, so the cell's RowIndex is read at the moment of
-            // removal rather than from a stored list.
-            SDG.Rows.RemoveAt(c.RowIndex);
+            S.Add(c.RowIndex);
+        }
+        // Each selected row is removed once, the last first, so a removal does not shift the rows
+        // still to be removed.
+        foreach (int i in S.Reverse())
+        {
+            SDG.Rows.RemoveAt(i);
         }
         Renumber();
     }

@@ -111,7 +111,7 @@ public class MonitoringJobsTests
 
     // The main window as Program builds it, connected to the stand-in by its Communication button;
     // disposing it disconnects first, as the button does.
-    sealed class Connected : IDisposable
+    internal sealed class Connected : IDisposable
     {
         public readonly MainForm Form = new MainForm(new Lag());
         public readonly DesignedButton[] Buttons;
@@ -119,6 +119,7 @@ public class MonitoringJobsTests
         public Connected()
         {
             BulletinBoard.PortName = StandIn.Port;   // MainForm has read InitSetting.dat
+            BulletinBoard.IntervalSecond = 1;
             Form.Show();
             Buttons = (DesignedButton[])P(Form, "btnFunction");
             Buttons[0].PerformClick();

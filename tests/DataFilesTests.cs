@@ -99,6 +99,7 @@ public class DataFilesTests
         Assert.Equal(5, BulletinBoard.IntervalSecond);
         Assert.Equal("/dev/ttyUSB0", BulletinBoard.PortName);
         BulletinBoard.IntervalSecond = 1;
+        File.Delete(PathName.InitSettingPath + "InitSetting.dat");
     }
 
     [Fact]

@@ -24,7 +24,7 @@ public class MainWindowTests
     {
         var flags = BindingFlags.NonPublic | BindingFlags.Instance;
         var field = o.GetType().GetField(name, flags);
-        return field != null ? field.GetValue(o) : o.GetType().GetMethod(name, flags).Invoke(o, args.Length == 0 ? null : args);
+        return field != null ? field.GetValue(o) : o.GetType().GetMethods(flags).First(m => m.Name == name && m.GetParameters().Length == args.Length).Invoke(o, args);
     }
 
     [Fact]

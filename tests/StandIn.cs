@@ -1,5 +1,7 @@
 using System;
+using System.Collections.Generic;
 using System.Diagnostics;
+using System.Linq;
 using System.IO;
 using System.Runtime.InteropServices;
 using System.Threading;
@@ -81,5 +83,30 @@ public sealed class StandIn : IDisposable
             Thread.Sleep(20);
         }
         return true;
+    }
+}
+
+/// <summary>Answers each message box the program shows on this thread, counting them.</summary>
+public sealed class MessageBoxes : IDisposable
+{
+    public int Count;
+    readonly System.Windows.Forms.Timer timer = new System.Windows.Forms.Timer { Interval = 100 };
+
+    public MessageBoxes()
+    {
+        timer.Tick += (sender, e) =>
+        {
+            foreach (Form box in Application.OpenForms.Cast<Form>().Where(f => f.Modal).ToList())
+            {
+                box.Close();
+                Count++;
+            }
+        };
+        timer.Start();
+    }
+
+    public void Dispose()
+    {
+        timer.Dispose();
     }
 }
