@@ -8,6 +8,7 @@ using System.Threading;
 using System.Windows.Forms;
 using EPMon;
 using Xunit;
+using static MainWindowTests;
 
 // Temp, the program's link to the controller, against the stand-in.
 public class TempProtocolTests
@@ -102,11 +103,6 @@ public class MonitoringJobsTests
         {
             File.Delete(f);
         }
-    }
-
-    static object P(object o, string name, params object[] args)
-    {
-        return MainWindowTests.Private(o, name, args);
     }
 
     // The main window as Program builds it, connected to the stand-in by its Communication button;

@@ -7,6 +7,7 @@ using System.Threading;
 using System.Windows.Forms;
 using EPMon;
 using Xunit;
+using static MainWindowTests;
 
 public class DataFilesTests
 {
@@ -48,7 +49,7 @@ public class DataFilesTests
         using (var form = new MainForm(lag))
         {
             form.Read(file);
-            var old = (SortedList<DateTime, strTemperature>)MainWindowTests.Private(form, "lstDataOld");
+            var old = (SortedList<DateTime, strTemperature>)P(form, "lstDataOld");
             Assert.Equal(new[] { 20.5f, 21.5f, 22.5f, 5000f }, old.Values.Select(t => t.PV));
             Assert.Equal(start.AddSeconds(4), old.Keys.Last());
             Assert.StartsWith("NCB-100", form.Text);
@@ -67,12 +68,12 @@ public class DataFilesTests
         }
         using (var form = new DeleteAndExportForm(new Lag(), enumFunctionSelect.Delete))
         {
-            var records = (List<Record>)MainWindowTests.Private(form, "lstRecord");
+            var records = (List<Record>)P(form, "lstRecord");
             Assert.Equal("2026_12_1_0_0_0.csv", records.OrderBy(r => r.Top).First().Info.Name);
             Assert.Equal("2025_6_30_23_59_59.csv", records.OrderBy(r => r.Top).Last().Info.Name);
 
             records.Single(r => r.Info.Name == "2026_1_2_3_4_5.csv").Checked = true;
-            MainWindowTests.Private(form, "Delete");
+            P(form, "Delete");
         }
         Assert.Equal(new[] { "2025_6_30_23_59_59.csv", "2026_12_1_0_0_0.csv" },
             Directory.GetFiles(PathName.HistoricalData).Select(Path.GetFileName).OrderBy(s => s));
@@ -86,12 +87,12 @@ public class DataFilesTests
         var lag = new Lag();
         using (var form = new MainForm(lag))
         {
-            MainWindowTests.Private(form, "intervalMenuItem_Click", null, EventArgs.Empty);
-            var intervalForm = (IntervalForm)MainWindowTests.Private(form, "intForm");
-            ((ComboBox)MainWindowTests.Private(intervalForm, "cmbInterval")).SelectedItem = 5;
+            P(form, "intervalMenuItem_Click", null, EventArgs.Empty);
+            var intervalForm = (IntervalForm)P(form, "intForm");
+            ((ComboBox)P(intervalForm, "cmbInterval")).SelectedItem = 5;
             intervalForm.Close();
             BulletinBoard.PortName = "/dev/ttyUSB0";
-            MainWindowTests.Private(form, "Application_ApplicationExit", null, EventArgs.Empty);
+            P(form, "Application_ApplicationExit", null, EventArgs.Empty);
         }
         BulletinBoard.IntervalSecond = 1;
         BulletinBoard.PortName = "";
@@ -108,14 +109,14 @@ public class DataFilesTests
         Thread.CurrentThread.CurrentCulture = CultureInfo.InvariantCulture;
         using (var form = new MainForm(new Lag()))
         {
-            var menu = (ToolStripMenuItem)MainWindowTests.Private(form, "fileMenuItem");
+            var menu = (ToolStripMenuItem)P(form, "fileMenuItem");
             Assert.Equal("File(&F)", menu.Text);
-            MainWindowTests.Private(form, "languageMenuItem_Click", null, EventArgs.Empty);
-            var languageForm = (Form)MainWindowTests.Private(form, "languageForm");
-            ((ComboBox)MainWindowTests.Private(languageForm, "cmbLanguage")).SelectedIndex = 0;
+            P(form, "languageMenuItem_Click", null, EventArgs.Empty);
+            var languageForm = (Form)P(form, "languageForm");
+            ((ComboBox)P(languageForm, "cmbLanguage")).SelectedIndex = 0;
             languageForm.Close();
             Assert.Equal("ファイル(&F)", menu.Text);
-            Assert.Equal("温度", ((GroupBox)MainWindowTests.Private(form, "gb")).Text);
+            Assert.Equal("温度", ((GroupBox)P(form, "gb")).Text);
         }
     }
 }

@@ -7,6 +7,7 @@ using System.Threading;
 using System.Windows.Forms;
 using EPMon;
 using Xunit;
+using static MainWindowTests;
 
 // The engineering screens: parameter forms (F1/F2), auto-tuning (F4) and peripheral operation (F5).
 public class EngineeringTests
@@ -15,11 +16,6 @@ public class EngineeringTests
     {
         Thread.CurrentThread.CurrentCulture = CultureInfo.InvariantCulture;
         PathName.MakeDirectory();
-    }
-
-    static object P(object o, string name, params object[] args)
-    {
-        return MainWindowTests.Private(o, name, args);
     }
 
     // A row's Read (0) or Write (1) button, as the form's user presses it.

@@ -20,7 +20,7 @@ public class MainWindowTests
     }
 
     // Reads a private field, or calls a private method, of the program's own classes.
-    internal static object Private(object o, string name, params object[] args)
+    internal static object P(object o, string name, params object[] args)
     {
         var flags = BindingFlags.NonPublic | BindingFlags.Instance;
         var field = o.GetType().GetField(name, flags);
@@ -37,7 +37,7 @@ public class MainWindowTests
             Assert.Single(form.Controls.OfType<GraphPanel>());
             Assert.Single(form.Controls.OfType<Monitor>());
             Assert.Single(form.Controls.OfType<MainFormUnderMonitor>());
-            var state = (MonitorInfomation)Private(form, "ProvideState");
+            var state = (MonitorInfomation)P(form, "ProvideState");
             Assert.Equal(enumComState.Stop, state.comState);
             Assert.Equal(TempState.Stop, state.tempState);
         }
@@ -53,7 +53,7 @@ public class MainWindowTests
             "12/13/2026 10:05:00,30,34.5,Run,\r\n12/13/2026 10:05:01,30,33,Run,\r\n");
         using (var form = new MainForm(new Lag()))
         {
-            var graph = (GraphPanel)Private(form, "GP");
+            var graph = (GraphPanel)P(form, "GP");
             graph.Mode = GraphMode.Old;
             strTemperature.Clear(GraphMode.Old);
             form.Read(file);

@@ -6,6 +6,7 @@ using System.Threading;
 using System.Windows.Forms;
 using EPMon;
 using Xunit;
+using static MainWindowTests;
 
 // Step operation: SettingForm and SettingDataGridView as MainForm joins them.
 public class StepProgramTests
@@ -14,11 +15,6 @@ public class StepProgramTests
     {
         Thread.CurrentThread.CurrentCulture = CultureInfo.InvariantCulture;
         PathName.MakeDirectory();
-    }
-
-    static object P(object o, string name, params object[] args)
-    {
-        return MainWindowTests.Private(o, name, args);
     }
 
     // The main window's step form with the given rows of time, temperature and Temp. Priority.
