@@ -25,7 +25,6 @@ public class AutoTunningForm : Form
     private byte RepeatCnt = 0;
     private const byte MaxRepeatCnt = 3;
     private System.Threading.Timer timer1;
-    private IAsyncResult ar;
     private List<AutoTunningParameter> lstParam = new List<AutoTunningParameter>();
     private string FileName = "";
 
@@ -289,9 +288,9 @@ public class AutoTunningForm : Form
         if (!System.IO.File.Exists(FileName))
         {
             // Save may run on the timer thread, so the header reads the controls on the UI thread.
-            // EndInvoke blocks until the header is in saveData, so it always comes before the rows
-            // appended below.
-            ar = this.BeginInvoke(new MyDelegate(delegate() {
+            // Invoke blocks until the header is in saveData, so it always comes before the rows
+            // appended below; on the UI thread itself (Stop) it runs at once.
+            this.Invoke(new MyDelegate(delegate() {
                 saveData.Append("日付:," + System.DateTime.Now.Date.ToString() + "\r\n");
                 saveData.Append("コメント:," + this.txtComment.Text + "\r\n");
                 saveData.Append("SV:," + this.txtSV.Text + "[℃]\r\n");
@@ -318,7 +317,6 @@ public class AutoTunningForm : Form
                 // The column order here must match the append order in the row loop below.
                 saveData.Append("時刻,SV[℃],PV[℃],R[℃/秒],L[秒],L'[秒],P[%],I[秒],D[秒],P'[%],I'[秒],D'[秒],状態,開始温度[℃],開始時刻\r\n");
             }));
-            this.EndInvoke(ar);
         }
 
         foreach (AutoTunningParameter AT in this.lstParam)

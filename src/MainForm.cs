@@ -1947,6 +1947,8 @@ public class MainForm : Form
                         if (!success)
                         {
                             MessageBox.Show( lag.get_string( Lag.strList.NonConnTempCtrl ) );
+                            // The half-built form is dropped, so the next key press connects again.
+                            AF = null;
                             return;
                         }
                     }
@@ -1967,6 +1969,8 @@ public class MainForm : Form
                         if (!success)
                         {
                             MessageBox.Show( lag.get_string( Lag.strList.NonConnTempCtrl ) );
+                            // The half-built form is dropped, so the next key press connects again.
+                            PO = null;
                             return;
                         }
                     }

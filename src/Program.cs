@@ -100,8 +100,7 @@ static class Program
         // The first 10 characters of today's date string are kept and slashes replaced, e.g.
         // "2024/01/05 0:00:00" becomes "2024_01_05.txt"; this depends on the culture's date format
         // being exactly 10 characters.
-        string FName = PathName.ExceptionLog + DateTime.Today.ToString().Remove(10) + ".txt";
-        FName = FName.Replace("/", "_");
+        string FName = PathName.ExceptionLog + DateTime.Today.ToString().Remove(10).Replace("/", "_") + ".txt";
         ExceptionContents = DateTime.Now.ToString() + ":" + "\r\n" + ExceptionContents + "\r\n";
 
         try

@@ -126,6 +126,32 @@ public class EngineeringTests
     }
 
     [Fact]
+    public void F4ConnectsOnceTheDeviceAnswersAndStopEndsARun()
+    {
+        using (var boxes = new MessageBoxes())
+        using (var form = new MainForm(new Lag()))
+        {
+            BulletinBoard.PortName = StandIn.Port;
+            form.Show();
+            P(form, "OnKeyDown", new KeyEventArgs(Keys.L | Keys.Shift));
+            P(form, "OnKeyDown", new KeyEventArgs(Keys.F4));   // no device behind the port
+            Assert.Equal(2, boxes.Count);
+            using (new StandIn())
+            {
+                P(form, "OnKeyDown", new KeyEventArgs(Keys.F4));
+                var tuning = (AutoTunningForm)P(form, "AF");
+                var buttons = (Button[])P(tuning, "btnfunction");
+                buttons[0].PerformClick();   // Start: control toward the preparatory SV
+                Assert.Equal(30f, ((Temp)P(tuning, "temp")).SV);
+                buttons[1].PerformClick();   // Stop
+                Assert.True(buttons[0].Enabled);
+                Assert.StartsWith("日付:", File.ReadLines((string)P(tuning, "FileName")).First().TrimStart('\uFEFF'));
+                tuning.Close();
+            }
+        }
+    }
+
+    [Fact]
     public void AutoTuningComputesSlopeDeadTimeFallAndReach()
     {
         // Heating from 30: 10 s dead time, then 0.25 degC/s for 20 s, then 0.5 degC/s.
