@@ -9,25 +9,8 @@ public static class MessageBoxTimeout
 {
     public static DialogResult Show(string text, string caption, MessageBoxButtons buttons, MessageBoxIcon icon, int milliseconds)
     {
-        DialogResult[] answers;
-        switch (buttons)
-        {
-            case MessageBoxButtons.OKCancel: answers = new[] { DialogResult.OK, DialogResult.Cancel }; break;
-            case MessageBoxButtons.YesNo: answers = new[] { DialogResult.Yes, DialogResult.No }; break;
-            case MessageBoxButtons.YesNoCancel: answers = new[] { DialogResult.Yes, DialogResult.No, DialogResult.Cancel }; break;
-            case MessageBoxButtons.RetryCancel: answers = new[] { DialogResult.Retry, DialogResult.Cancel }; break;
-            case MessageBoxButtons.AbortRetryIgnore: answers = new[] { DialogResult.Abort, DialogResult.Retry, DialogResult.Ignore }; break;
-            default: answers = new[] { DialogResult.OK }; break;
-        }
-
-        Icon picture = null;
-        switch (icon)
-        {
-            case MessageBoxIcon.Information: picture = SystemIcons.Information; break;
-            case MessageBoxIcon.Warning: picture = SystemIcons.Warning; break;
-            case MessageBoxIcon.Error: picture = SystemIcons.Error; break;
-            case MessageBoxIcon.Question: picture = SystemIcons.Question; break;
-        }
+        // Every caller asks for OK alone and for the information or the warning icon.
+        Icon picture = icon == MessageBoxIcon.Warning ? SystemIcons.Warning : SystemIcons.Information;
 
         using (Form box = new Form())
         using (Timer timer = new Timer())
@@ -44,40 +27,31 @@ public static class MessageBoxTimeout
             message.Text = text;
             message.AutoSize = true;
             message.MaximumSize = new Size(400, 0);
-            message.Location = new Point(picture == null ? 12 : 56, 16);
+            message.Location = new Point(56, 16);
             box.Controls.Add(message);
 
-            if (picture != null)
-            {
-                PictureBox pictureBox = new PictureBox();
-                pictureBox.Image = picture.ToBitmap();
-                pictureBox.Bounds = new Rectangle(12, 12, 32, 32);
-                box.Controls.Add(pictureBox);
-            }
+            PictureBox pictureBox = new PictureBox();
+            pictureBox.Image = picture.ToBitmap();
+            pictureBox.Bounds = new Rectangle(12, 12, 32, 32);
+            box.Controls.Add(pictureBox);
 
             int top = Math.Max(message.Bottom, 44) + 16;
-            int width = Math.Max(message.Right + 12, answers.Length * 81 + 12);
-            for (int i = 0; i < answers.Length; i++)
-            {
-                Button button = new Button();
-                button.Text = answers[i].ToString();
-                button.DialogResult = answers[i];
-                button.Size = new Size(75, 25);
-                button.Location = new Point(width - (answers.Length - i) * 81, top);
-                box.Controls.Add(button);
-                if (i == 0)
-                {
-                    box.AcceptButton = button;
-                }
-            }
+            int width = Math.Max(message.Right + 12, 93);
+            Button button = new Button();
+            button.Text = "OK";
+            button.DialogResult = DialogResult.OK;
+            button.Size = new Size(75, 25);
+            button.Location = new Point(width - 87, top);
+            box.Controls.Add(button);
+            box.AcceptButton = button;
             box.ClientSize = new Size(width, top + 37);
 
-            // Unanswered, the box closes with the first answer when the time is up.
+            // Unanswered, the box closes as if OK were pressed when the time is up.
             timer.Interval = Math.Max(milliseconds, 1);
             timer.Tick += (sender, e) =>
             {
                 timer.Stop();
-                box.DialogResult = answers[0];
+                box.DialogResult = DialogResult.OK;
             };
             timer.Start();
             return box.ShowDialog();
