@@ -177,7 +177,7 @@ public class ParameterPanel : Panel
             strUnit = "[分]";
         }
 
-        // Only RTO and LTI get a label here. Any other equipment type leaves the label empty.
+        // Only NCB and LTI get a label here. Any other equipment type leaves the label empty.
         if (address == 14)
         {
             if (Equipment == enumEquipment.NCB)
@@ -308,7 +308,7 @@ public class ParameterPanel : Panel
             }
         }
 
-        // The bit layout differs by equipment. RTO uses bits 0, 2, 4 and 7, and every other type
+        // The bit layout differs by equipment. NCB uses bits 0, 2, 4 and 7, and every other type
         // uses bits 1, 3, 5 and 7.
         if (address == 32)
         {
@@ -561,7 +561,7 @@ public class ParameterPanel : Panel
             strUnit = "[℃]";
         }
 
-        // Only RTO gets a label here. For other equipment the row has no label or unit.
+        // Only NCB gets a label here. For other equipment the row has no label or unit.
         if (address == 92)
         {
             if (Equipment == enumEquipment.NCB)
