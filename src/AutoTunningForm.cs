@@ -166,7 +166,7 @@ public class AutoTunningForm : Form
     {
         if (sender.Equals(btnfunction[0]))
         {
-            if (txtSV.Text.Length == 0 || cmbCoolOnOff.SelectedIndex < 0 || cmbCoolStrength.SelectedIndex < 0 || txtPreSV.Text.Length == 0)
+            if (!float.TryParse(txtSV.Text, out float sv) || cmbCoolOnOff.SelectedIndex < 0 || cmbCoolStrength.SelectedIndex < 0 || !float.TryParse(txtPreSV.Text, out float preSv))
             {
                 MessageBox.Show("条件を設定してください");
                 return;
@@ -179,9 +179,9 @@ public class AutoTunningForm : Form
             FileName = PathName.AutoTunning + FileName;
             FileName += ".csv";
             timer1.Change(1000, 1000);
-            // The text must parse as a number, or Convert.ToSingle throws; only emptiness is
-            // checked above. The combo index is offset by 48 to give the enum value.
-            test[0].Start(Convert.ToSingle(txtSV.Text), (enumCooling)(Convert.ToByte(cmbCoolOnOff.SelectedIndex) + 48), (enumStrength)(Convert.ToByte(cmbCoolStrength.SelectedIndex) + 48), Convert.ToSingle(txtPreSV.Text));
+            // Both temperatures were parsed above. The combo index is offset by 48 to give the
+            // enum value.
+            test[0].Start(sv, (enumCooling)(Convert.ToByte(cmbCoolOnOff.SelectedIndex) + 48), (enumStrength)(Convert.ToByte(cmbCoolStrength.SelectedIndex) + 48), preSv);
 
             test[0].ForeColor = Color.Red;
             test[1].ForeColor = Color.Black;
@@ -193,12 +193,14 @@ public class AutoTunningForm : Form
         {
             btnfunction[0].Enabled = true;
             btnfunction[1].Enabled = false;
+            // Sampling stops before the rows are saved, and the next Start samples module 0.
+            timer1.Change(Timeout.Infinite, Timeout.Infinite);
             foreach (TestModule tm in test)
             {
                 tm.Stop();
                 this.Save();
             }
-            timer1.Change(Timeout.Infinite, Timeout.Infinite);
+            RepeatCnt = 0;
         }
         else if (sender.Equals(btnfunction[2]))
         {
@@ -213,9 +215,7 @@ public class AutoTunningForm : Form
     private void AutoTunningForm_End(byte num)
     {
         // End is raised through BeginInvoke from the finishing module, so this runs on the UI
-        // thread. RepeatCnt moves to the next module's index so that AsyncScan samples the trial
-        // now running.
-        RepeatCnt = Convert.ToByte(num+1);
+        // thread.
         // num runs 0, 1, 2. num 2 is the last of the three trials, so the run finishes here.
         if (num >= MaxRepeatCnt - 1)
         {
@@ -237,6 +237,9 @@ public class AutoTunningForm : Form
         }
         else
         {
+            // RepeatCnt moves to the next module's index so that AsyncScan samples the trial now
+            // running. After the last trial it stays at a valid index for a tick still running.
+            RepeatCnt = Convert.ToByte(num+1);
             test[num + 1].Start(Convert.ToSingle(txtSV.Text), (enumCooling)(Convert.ToByte(cmbCoolOnOff.SelectedIndex) + 48), (enumStrength)(Convert.ToByte(cmbCoolStrength.SelectedIndex) + 48), Convert.ToSingle(txtPreSV.Text));
 
             if (num == 0)
@@ -270,7 +273,10 @@ public class AutoTunningForm : Form
             , test[RepeatCnt].State
             , test[RepeatCnt].StartTemp
             , test[RepeatCnt].StartTime);
-        this.lstParam.Add(p);
+        lock (this.lstParam)
+        {
+            this.lstParam.Add(p);
+        }
         // Samples are flushed once more than 30 are buffered, so with the 1 s period the file is
         // written about every 31 s.
         if (this.lstParam.Count > 30)
@@ -319,7 +325,17 @@ public class AutoTunningForm : Form
             }));
         }
 
-        foreach (AutoTunningParameter AT in this.lstParam)
+        // The rows are taken and the buffer cleared under its lock, so a sampling tick on the timer
+        // thread neither changes the list while it is read nor adds a row that the Clear loses.
+        // The buffer is cleared whether or not the write below succeeds; rows from a failed write
+        // are not retried.
+        List<AutoTunningParameter> rows;
+        lock (this.lstParam)
+        {
+            rows = new List<AutoTunningParameter>(this.lstParam);
+            this.lstParam.Clear();
+        }
+        foreach (AutoTunningParameter AT in rows)
         {
             saveData.Append(AT.Time.ToString() + ",");
             saveData.Append(AT.SV.ToString() + ",");
@@ -371,9 +387,6 @@ public class AutoTunningForm : Form
                 sr.Close();
             }
         }
-        // The buffer is cleared whether or not the write succeeded. Rows from a failed write are
-        // not retried.
-        this.lstParam.Clear();
     }
 
     /// <summary>
@@ -547,7 +560,13 @@ public class AutoTunningForm : Form
     protected override void OnHandleDestroyed(EventArgs e)
     {
         timer1.Change(Timeout.Infinite, Timeout.Infinite);
-        Thread.Sleep(1500);
+        // Messages are pumped during the pause, so a tick waiting in Invoke for this thread can
+        // finish before the handle goes.
+        for (int n = 0; n < 150; n++)
+        {
+            Application.DoEvents();
+            Thread.Sleep(10);
+        }
         if (temp.IsOpen)
         {
             temp.Close();
@@ -635,12 +654,17 @@ public class TestModule : GroupBox
     }
 
     /// <summary>
-    /// Sampling stops, and the pause lets a running tick finish before the handle goes.
+    /// Sampling stops, and the pause lets a running tick finish before the handle goes. Messages
+    /// are pumped during it, so a tick waiting in EndInvoke for this thread can finish.
     /// </summary>
     protected override void OnHandleDestroyed(EventArgs e)
     {
         timer1.Change(Timeout.Infinite, Timeout.Infinite);
-        Thread.Sleep(1000);
+        for (int n = 0; n < 100; n++)
+        {
+            Application.DoEvents();
+            Thread.Sleep(10);
+        }
         base.OnHandleDestroyed(e);
     }
 
@@ -684,6 +708,8 @@ public class TestModule : GroupBox
     public void Stop()
     {
         timer1.Change(Timeout.Infinite, Timeout.Infinite);
+        // The heater and compressor that the trial switched on are not left running unwatched.
+        temp.HeaterAndComp(enumHeaterOrComp.BothOFF);
     }
 
     public AutoTestState State

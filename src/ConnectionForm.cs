@@ -74,9 +74,11 @@ public class ConnectionForm : Form {
 
     private void btnFunction_Click(object sender, EventArgs e) {
         if (Equals(sender, btnFunction[0])) {
+            // SelectedItem is null when nothing is chosen, and confirm then does nothing.
+            if (cmbComport.SelectedItem == null) {
+                return;
+            }
             SP = new SerialPort();
-            // SelectedItem is null when nothing is chosen, so pressing confirm with an empty list
-            // throws here.
             SP.PortName = cmbComport.SelectedItem.ToString();
             // The device needs these exact line settings: 31250 baud, 8 data bits, two stop bits,
             // no parity, no handshake. Each read waits at most 500 ms.
@@ -147,10 +149,13 @@ public class ConnectionForm : Form {
                 byte bccCalced8 = 0;
                 do {
                     Response.Add(Convert.ToByte(SP.ReadByte()));
-                    // Any STX starts a new frame, so bytes that arrive before it are thrown away.
+                    // Any STX starts a new frame, so bytes that arrive before it are thrown away, and
+                    // the index and the running XOR start again with it.
                     if (Response[Response.Count - 1] == STX) {
                         Response.Clear();
                         Response.Add(STX);
+                        i = 0;
+                        bccCalced8 = 0;
                     }
                     bccCalced8 ^= Response[i];
                     i += 1; ;
@@ -224,7 +229,8 @@ public class ConnectionForm : Form {
 
     /// <summary>
     /// XOR of all bytes from index 0 up to and including the first ETX, and never past index 14.
-    /// Example: STX 0x02 ^ ETX 0x03 alone gives 0x01.
+    /// Example: STX 0x02 ^ ETX 0x03 alone gives 0x01. As in Temp, 0x11 and 0x13 are bumped by one,
+    /// the value that GetModelName puts in place of the BCC the device leaves out.
     /// </summary>
     private byte CalcBCC(List<byte> Message) {
         byte bytResult = 0;
@@ -239,6 +245,9 @@ public class ConnectionForm : Form {
             }
             i += 1; ;
         } while (true);
+        if (bytResult == 0x11 || bytResult == 0x13) {
+            bytResult++;
+        }
         return bytResult;
     }
 

@@ -26,6 +26,7 @@ public class DataStrage {
     private Lag lag = new Lag();
 
     public DataStrage(Lag lag, StrageMethod method) {
+        this.lag = lag;
         Collect = method;
         hd = new Header(lag, DateTime.Now);
         timerDelegate = new System.Threading.TimerCallback(AsyncStarage);
@@ -49,24 +50,31 @@ public class DataStrage {
             ScanTimer.Change(-1, -1);
             state = enumComState.Stop;
             // まだ記録の可能身体 And まだ出力してない。
-            if (cnt != 0 && lstData1min.Count > 0) {
-                SaveData(true);
+            lock (lstData1min) {
+                if (cnt != 0 && lstData1min.Count > 0) {
+                    SaveData(true);
+                }
             }
         }
         catch {
+            MessageBox.Show(lag.get_string(Lag.strList.File_W_err));
             }
     }
 
     public void AsyncStarage(object o) {
         // Samples whose OnTime is false are dropped; only on-time samples are counted and stored.
+        // The list and the count are shared with Stop on another thread, so they change and are
+        // saved under the list's lock.
         strData Regist = Collect();
         if (Regist.OnTime) {
-            lstData1min.Add(Regist);
-            FormerTime = Regist.Jikoku;
-            cnt += 1;
-            if (cnt >= 12) {
-                cnt = 0;
-                SaveData(false);
+            lock (lstData1min) {
+                lstData1min.Add(Regist);
+                FormerTime = Regist.Jikoku;
+                cnt += 1;
+                if (cnt >= 12) {
+                    cnt = 0;
+                    SaveData(false);
+                }
             }
         }
     }

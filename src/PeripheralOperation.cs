@@ -80,6 +80,13 @@ public class PeripheralOperation : Form
     protected override void OnHandleDestroyed(EventArgs e)
     {
         this.timer1.Dispose();
+        // A callback already running may be waiting in EndInvoke for this thread: messages are
+        // pumped for one period, so it finishes before the handle goes.
+        for (int n = 0; n < 100; n++)
+        {
+            Application.DoEvents();
+            Thread.Sleep(10);
+        }
         base.OnHandleDestroyed(e);
     }
 
@@ -118,9 +125,11 @@ public class PeripheralOperation : Form
         // The constructor's third parameter is the pump and the fourth the valve, so button 3 (the
         // pump) goes third and button 2 (the solenoid valve) fourth.
         StorageData strPeriState = new StorageData(pv, StateArray[0], StateArray[1], StateArray[3], StateArray[2]);
-        this.lstStorageData.Add(strPeriState);
+        // The sample is added under the lock that Save holds, so a save still running is not
+        // disturbed.
         lock (this.lockObj)
         {
+            this.lstStorageData.Add(strPeriState);
             // With one sample per second this writes roughly every 60 seconds, e.g. 60 rows of
             // time, PV and four 0/100 columns per save.
             if (this.lstStorageData.Count >= 60)
@@ -257,8 +266,12 @@ public class PeripheralOperation : Form
         string FontType = lag.get_string(Lag.strList.Font);
         // Each label is drawn at the top of its button so the name lines up with the button in the
         // same row.
-        for (int i = 0; i < this.btnFunction.Length; i++)
-            e.Graphics.DrawString(this[i], new Font(FontType, 10.0f, FontStyle.Bold), new SolidBrush(Color.Black), new PointF(0, this.btnFunction[i].Top));
+        using (Font font = new Font(FontType, 10.0f, FontStyle.Bold))
+        using (SolidBrush brush = new SolidBrush(Color.Black))
+        {
+            for (int i = 0; i < this.btnFunction.Length; i++)
+                e.Graphics.DrawString(this[i], font, brush, new PointF(0, this.btnFunction[i].Top));
+        }
         base.OnPaint(e);
     }
 

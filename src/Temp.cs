@@ -355,8 +355,8 @@ public class Temp:SerialPort
             {
                 sw.Stop();
                 CustomDebug.Print("接続確認," + ComAlarm.TimeoutError.ToString(), sw.ElapsedMilliseconds, recieveMessage);
-                // ContinusComErrorCnt is shared by all exchanges. It is cleared only when a
-                // blackout is raised, so the sixth timeout counted across calls fires ComBlackout.
+                // ContinusComErrorCnt is shared by all exchanges. Recieve clears it on every reply
+                // frame, so the sixth timeout in a row fires ComBlackout.
                 ContinusComErrorCnt++;
                 if (ContinusComErrorCnt > MaxContinuousBlackOutTime)
                 {
@@ -434,6 +434,8 @@ public class Temp:SerialPort
             // against ReadTimeout like any other byte.
             recieveMessage.Add(Convert.ToByte(ReadByte()));
         }
+        // A whole frame came back, so the timeouts counted so far were not in a row.
+        ContinusComErrorCnt = 0;
     }
 
     /// <summary>
@@ -573,6 +575,7 @@ public class Temp:SerialPort
                                 //---冷却動作：：temperature controll
                                 this.vstate = (enumValveState)recieveMessage[4];
 
+                                mv = Convert.ToSingle(val);
                                 break;
                             }
                         }
@@ -617,9 +620,8 @@ public class Temp:SerialPort
                 }
 
             }
-            // The value is parsed outside the lock, and only after a successful break; failure
-            // paths have already returned.
-            mv = Convert.ToSingle(val);
+            // The value was parsed inside the try, so text that does not parse returns the last mv;
+            // failure paths have already returned.
             return mv;
         }
     }
@@ -726,6 +728,7 @@ public class Temp:SerialPort
                                 {
                                     val += Convert.ToChar(recieveMessage[i]).ToString();
                                 }
+                                sv = Convert.ToSingle(val);
                                 break;
                             }
                         }
@@ -767,7 +770,6 @@ public class Temp:SerialPort
                     }
                 }
             }
-            sv = Convert.ToSingle(val);
             return sv;
         }
         set

@@ -79,6 +79,23 @@ public class TempProtocolTests
     }
 
     [Fact]
+    public void OnlyTimeoutsInARowCutTheLink()
+    {
+        using (var device = new StandIn())
+        using (var temp = new Temp(new Lag(), out bool connected))
+        {
+            var cuts = new List<enumComState>();
+            temp.ComBlackout += state => cuts.Add(state);
+            // Five timeouts earlier in the run, each followed by replies.
+            typeof(Temp).GetField("ContinusComErrorCnt", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).SetValue(temp, 5);
+            Assert.Equal(25f, temp.SV);
+            device.Send("quit");
+            P(temp, "AsyncScan", new object[] { null });   // one timeout
+            Assert.Empty(cuts);
+        }
+    }
+
+    [Fact]
     public void RefusedCommandChangesNothingAndTheLinkGoesOn()
     {
         using (new StandIn())
@@ -136,25 +153,49 @@ public class MonitoringJobsTests
         }
     }
 
+    // Confirm in the connection dialog with the given port chosen (null: none).
+    static void Confirm(string port)
+    {
+        var cf = new ConnectionForm(new Lag());
+        cf.Show();
+        var list = (ComboBox)P(cf, "cmbComport");
+        Assert.True(port == null || list.Items.Contains(port));
+        list.SelectedItem = port;
+        ((Button[])P(cf, "btnFunction"))[0].PerformClick();
+        cf.Dispose();
+    }
+
     [Fact]
     public void PortIsKeptOnlyWhenTheDeviceAnswers()
     {
-        using (new StandIn())
+        using (var device = new StandIn())
         {
             BulletinBoard.PortName = "";
             string silent = StandIn.SilentPort();
-            foreach (string port in new[] { StandIn.Port, silent })
+            foreach (string port in new[] { StandIn.Port, silent, null })
             {
-                var cf = new ConnectionForm(new Lag());
-                cf.Show();
-                var list = (ComboBox)P(cf, "cmbComport");
-                Assert.Contains(port, list.Items.Cast<string>());
-                list.SelectedItem = port;
-                ((Button[])P(cf, "btnFunction"))[0].PerformClick();
-                cf.Dispose();
+                Confirm(port);
                 Assert.Equal(StandIn.Port, BulletinBoard.PortName);
             }
             File.Delete(silent);
+
+            // A stray byte before the reply's STX is dropped.
+            BulletinBoard.PortName = "";
+            device.Send("noise");
+            Thread.Sleep(200);
+            using (new MessageBoxes())
+            {
+                Confirm(StandIn.Port);
+            }
+            Assert.Equal(StandIn.Port, BulletinBoard.PortName);
+        }
+        // This model name gives the ML reply a BCC of 0x11, which the device leaves out.
+        using (new StandIn("NCB-100D"))
+        using (new MessageBoxes())
+        {
+            BulletinBoard.PortName = "";
+            Confirm(StandIn.Port);
+            Assert.Equal(StandIn.Port, BulletinBoard.PortName);
         }
     }
 

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
 using System.Linq;
+using System.Text;
 using System.Threading;
 using System.Windows.Forms;
 using EPMon;
@@ -33,18 +34,21 @@ public class DataFilesTests
         DateTime start = new DateTime(2026, 12, 13, 10, 0, 0);
         int n = 0;
         BulletinBoard.ModelName = "NCB-100";
+        Thread.CurrentThread.CurrentCulture = CultureInfo.InvariantCulture;   // the file follows lag's language
         var ds = new DataStrage(lag, () =>
         {
             var d = new strData(true, 30f, 20.5f + n, TempState.Run, new List<AlarmState>(), 0f, enumRefrigerator.Off, enumValveState.Powerful);
             d.Jikoku = start.AddSeconds(n++);
             return d;
         });
+        Thread.CurrentThread.CurrentCulture = new CultureInfo(culture);
         for (int i = 0; i < 3; i++)
         {
             ds.AsyncStarage(null);
         }
         ds.Stop();
         string file = Directory.GetFiles(PathName.HistoricalData).Single();
+        Assert.Contains("[℃]", Encoding.GetEncoding(lag.get_string(Lag.strList.Encode)).GetString(File.ReadAllBytes(file)));
 
         using (var form = new MainForm(lag))
         {

@@ -141,11 +141,27 @@ public class EngineeringTests
                 P(form, "OnKeyDown", new KeyEventArgs(Keys.F4));
                 var tuning = (AutoTunningForm)P(form, "AF");
                 var buttons = (Button[])P(tuning, "btnfunction");
+                var temp = (Temp)P(tuning, "temp");
+                var sv = (TextBox)P(tuning, "txtSV");
+                sv.Text = "5O";
+                buttons[0].PerformClick();   // an SV that is no number: a message, and no run
+                Assert.Equal(3, boxes.Count);
+                Assert.True(buttons[0].Enabled);
+                sv.Text = "50.0";
                 buttons[0].PerformClick();   // Start: control toward the preparatory SV
-                Assert.Equal(30f, ((Temp)P(tuning, "temp")).SV);
+                Assert.Equal(30f, temp.SV);
+                P(tuning, "AutoTunningForm_End", (byte)0);   // the first trial ends, the second starts
+                buttons[2].PerformClick();   // compressor on
                 buttons[1].PerformClick();   // Stop
                 Assert.True(buttons[0].Enabled);
+                temp.Stop();
+                BulletinBoard.ModelName = temp.ModelName;
+                temp.ScanState();
+                Assert.Equal(enumRefrigerator.Off, temp.RefState);
                 Assert.StartsWith("日付:", File.ReadLines((string)P(tuning, "FileName")).First().TrimStart('\uFEFF'));
+                buttons[0].PerformClick();   // a new run samples the first trial again
+                Assert.Equal((byte)0, P(tuning, "RepeatCnt"));
+                buttons[1].PerformClick();
                 tuning.Close();
             }
         }

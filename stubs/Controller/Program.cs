@@ -5,7 +5,8 @@
 //
 //   mono Controller.exe [--link PATH] [--model NAME] [--verbose]
 //   stdin: "alarm NAME" / "clear NAME" (NAME from AlarmState: F_7 F_0 A_4 F_1 A_14 F_12 A_5 A_0 A_1),
-//          "quit". End of stdin does not stop it; "quit" or SIGINT/SIGTERM/SIGHUP do (link removed).
+//          "noise" (the next reply comes after a stray byte), "quit". End of stdin does not stop it;
+//          "quit" or SIGINT/SIGTERM/SIGHUP do (link removed).
 //
 // Model (deterministic, stepped every 0.1 s): running (MD 1), PV moves toward SV by (SV-PV)/20 per
 // second, at most 0.5 C/s. Stopped, PV follows the manual outputs (SR/PL/PM):
@@ -66,7 +67,7 @@ static class Program
     static char strength = '0';  // PL: '0' strong, '1' weak (also the MV valve character)
     static string model = "NCB-100";
     static bool verbose;
-    static volatile bool quit;
+    static volatile bool quit, noise;
 
     static int Main(string[] args)
     {
@@ -96,9 +97,6 @@ static class Program
         else if (Marshal.GetLastWin32Error() != ENOENT) return Fail(link + " exists and is not a symbolic link");
         if (symlink(slave, link) != 0) return Fail("cannot create " + link + " (errno " + Marshal.GetLastWin32Error() + ")");
         Console.WriteLine(link);
-        byte[] ml = Frame((byte)'M', (byte)'L', ACK, model);
-        if (ml.Length == 5 + model.Length)   // no BCC byte: src/ConnectionForm.cs's CalcBCC lacks the 0x11/0x13 rule
-            Console.Error.WriteLine("Controller: warning: EPMon's connection dialog will reject the ML reply for this model name");
         if (verbose) Console.Error.WriteLine(link + " -> " + slave + ", model " + model);
 
         new Thread(ReadCommands) { IsBackground = true }.Start();
@@ -121,6 +119,7 @@ static class Program
                     frame.Add(b);
                     wantBcc = false;
                     byte[] reply = Answer(frame);
+                    if (noise) { noise = false; write(master, new byte[] { 0x7F }, (IntPtr)1); }
                     write(master, reply, (IntPtr)reply.Length);
                     frame.Clear();
                 }
@@ -155,10 +154,11 @@ static class Program
         {
             string[] w = line.Split((char[])null, StringSplitOptions.RemoveEmptyEntries);
             if (w.Length == 1 && w[0] == "quit") { quit = true; return; }
+            if (w.Length == 1 && w[0] == "noise") { noise = true; continue; }
             if (w.Length == 2 && (w[0] == "alarm" || w[0] == "clear") && Alarms.TryGetValue(w[1], out var a))
                 lock (Gate) alarmBits[a.slot] = w[0] == "alarm" ? alarmBits[a.slot] | a.bit : alarmBits[a.slot] & ~a.bit;
             else if (w.Length > 0)
-                Console.Error.WriteLine("commands: alarm NAME | clear NAME | quit   (NAME: " + string.Join(" ", Alarms.Keys) + ")");
+                Console.Error.WriteLine("commands: alarm NAME | clear NAME | noise | quit   (NAME: " + string.Join(" ", Alarms.Keys) + ")");
         }
     }
 
