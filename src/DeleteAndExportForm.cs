@@ -109,13 +109,17 @@ public class DeleteAndExportForm : Form
     protected override void OnPaint(PaintEventArgs e)
     {
         string fontname = lag.get_string(Lag.strList.Font);
-        if (enumSelect == enumFunctionSelect.Delete)
+        using (Font font = new Font(fontname, 9, FontStyle.Bold))
+        using (SolidBrush brush = new SolidBrush(Color.Black))
         {
-            e.Graphics.DrawString(lag.get_string(Lag.strList.SlectDelFile), new Font(fontname, 9, FontStyle.Bold), new SolidBrush(Color.Black), new PointF(10, 2));
-        }
-        else
-        {
-            e.Graphics.DrawString(lag.get_string(Lag.strList.SlectExpFile), new Font(fontname, 9, FontStyle.Bold), new SolidBrush(Color.Black), new PointF(10, 2));
+            if (enumSelect == enumFunctionSelect.Delete)
+            {
+                e.Graphics.DrawString(lag.get_string(Lag.strList.SlectDelFile), font, brush, new PointF(10, 2));
+            }
+            else
+            {
+                e.Graphics.DrawString(lag.get_string(Lag.strList.SlectExpFile), font, brush, new PointF(10, 2));
+            }
         }
         base.OnPaint(e);        
     }
@@ -430,10 +434,14 @@ public class DeleteAndExportForm : Form
         {
             if (fileSZ > hoge)
             {
+                // This runs on every checkbox change (select-all changes them all), so the box is
+                // shown only when the selection first exceeds the free space and the button goes
+                // off.
+                if (btnFunction[3].Enabled)
+                {
+                    MessageBox.Show(lag.get_string(Lag.strList.ShortUSBVolm));
+                }
                 btnFunction[3].Enabled = false;
-                // This runs on every checkbox change, so each change that still exceeds free space
-                // shows the box again.
-                MessageBox.Show(lag.get_string(Lag.strList.ShortUSBVolm));
             }
             else
             { btnFunction[3].Enabled = true; }
@@ -448,13 +456,19 @@ public class DeleteAndExportForm : Form
         {
             if (rd.Checked)
             {
-                // AllDialogs lets the shell prompt on overwrite; with DoNothing, a cancel skips
-                // that file but it is still counted in cnt2.
-                FileSystem.CopyFile(rd.Info.FullName, DriveName + ":\\" + rd.Info.Name, UIOption.AllDialogs, UICancelOption.DoNothing);
+                // AllDialogs lets the shell prompt on overwrite; a cancel skips that file, and it is
+                // not counted in cnt2.
+                try
+                {
+                    FileSystem.CopyFile(rd.Info.FullName, DriveName + ":\\" + rd.Info.Name, UIOption.AllDialogs, UICancelOption.ThrowException);
+                    cnt2++;
+                }
+                catch (OperationCanceledException)
+                {
+                }
                 // The percentage uses the index among all records, not only the checked ones, so
                 // the bar reaches 100 only through the final assignment.
                 pb.Value = Convert.ToInt32(cnt1 * 100f / lstRecord.Count);
-                cnt2++;
             }
             cnt1++;
         }

@@ -805,20 +805,22 @@ public class GraphPanel : System.Windows.Forms.Panel
 
     private void DrawRule (PaintEventArgs e)                                                                    //目盛点描画
     {
+        Pen pen = new Pen(Color.LightGray, 1);
         // 11 inner lines at 50 px steps (600 / 12); the frame edges are not drawn.
         for (int i = 1; i < 12; i++)
         {
-            e.Graphics.DrawLine(new Pen(new SolidBrush(Color.LightGray), 1),
+            e.Graphics.DrawLine(pen,
                 new Point(Convert.ToInt32(i * (PB.Width / 12)), 0),
                 new Point(Convert.ToInt32(i * (PB.Width / 12)), PB.Height));
         }
         // 9 inner lines at 50 px steps (500 / 10).
         for (int i = 1; i < 10; i++)
         {
-            e.Graphics.DrawLine(new Pen(new SolidBrush(Color.LightGray), 1),
+            e.Graphics.DrawLine(pen,
                 new Point(0, Convert.ToInt32(i * (PB.Height / 10))),
                 new Point(PB.Width, Convert.ToInt32(i * (PB.Height / 10))));
         }
+        pen.Dispose();
     }
 
     private void DrawData(PaintEventArgs e)                                                                     //点描画
@@ -848,8 +850,9 @@ public class GraphPanel : System.Windows.Forms.Panel
                     }
 
                     // A sample with SV of 4999 or more ends the current run. What was gathered is
-                    // drawn and a new run begins, so the lines are not joined across it.
-                    if (lstData[tm].SV >= 4999.0f && lstPointSV.Count >= 1)
+                    // drawn and a new run begins, so the lines are not joined across it. The
+                    // marker itself is never a point, even when no run has been gathered yet.
+                    if (lstData[tm].SV >= 4999.0f)
                     {
                         DrawLinesByPointF(lstPointSV, lstPointPV, lstPointMV, e);
                         lstPointSV.Clear();
@@ -908,7 +911,7 @@ public class GraphPanel : System.Windows.Forms.Panel
                     continue;
                 }
 
-                if (lstDataOld[tm].SV >= 4999.0f && lstPointSV.Count >= 1)
+                if (lstDataOld[tm].SV >= 4999.0f)
                 {
                     DrawLinesByPointF(lstPointSV, lstPointPV, lstPointMV, e);
                     lstPointSV.Clear();
@@ -944,8 +947,8 @@ public class GraphPanel : System.Windows.Forms.Panel
     private void DrawLinesByPointF(
         List<PointF> lstSV, List<PointF> lstPV, List<PointF> lstMV, PaintEventArgs e)
     {
-        // Graphics.DrawLines throws for fewer than two points, so a run with a single point is
-        // dropped.
+        // Graphics.DrawLines throws for fewer than two points, so a run with a single point (or
+        // none) is dropped.
         if (lstSV.Count <= 1 || lstPV.Count <= 1 || lstMV.Count <= 1)
         {
             return;
@@ -1006,11 +1009,24 @@ public class GraphPanel : System.Windows.Forms.Panel
         // Green Line draw
         if (BulletinBoard.ShowMV == true)
         {
-            e.Graphics.DrawLines(new Pen(Color.Green, fweigth), pointsMV);
+            using (Pen pen = new Pen(Color.Green, fweigth))
+                e.Graphics.DrawLines(pen, pointsMV);
         }
 
-        e.Graphics.DrawLines(new Pen(Color.Blue, fweigth), pointsSV);
-        e.Graphics.DrawLines(new Pen(Color.Red, fweigth), pointsPV);
+        using (Pen pen = new Pen(Color.Blue, fweigth))
+            e.Graphics.DrawLines(pen, pointsSV);
+        using (Pen pen = new Pen(Color.Red, fweigth))
+            e.Graphics.DrawLines(pen, pointsPV);
+    }
+
+    // The live redraw timer goes with the panel.
+    protected override void Dispose(bool disposing)
+    {
+        if (disposing)
+        {
+            tm.Dispose();
+        }
+        base.Dispose(disposing);
     }
 
     public GraphMode Mode
@@ -1234,7 +1250,7 @@ public class GraphPanel : System.Windows.Forms.Panel
                     }
                 }
 
-                if (index > 0)
+                if (index >= 0)
                 {
                     if (lstData[spot].SV < 500)
                     {
@@ -1278,7 +1294,7 @@ public class GraphPanel : System.Windows.Forms.Panel
                     }
                 }
 
-                if (index > 0)
+                if (index >= 0)
                 {
                     if (lstDataOld[spot].SV < 500)
                     {

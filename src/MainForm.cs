@@ -89,7 +89,7 @@ public class MainForm : Form
         );
     // ウィンドウの（相対）位置情報をえる
 
-    const int SRCCOPY = 0x13369376; // ビット転送モード
+    const int SRCCOPY = 0xCC0020; // ビット転送モード
     bool FirstTime;
 
     DateTime RecieveTime;
@@ -740,9 +740,9 @@ public class MainForm : Form
                 {
                     if (sf != null )
                     {
-                        // Only the Run state of the step program is stopped here. WaitTemp is left
-                        // running, unlike in btnFunction_Click and comStop.
-                        if( sf.State == AutoOperation.Run )
+                        // A running step program is stopped, also while it waits for the
+                        // temperature, as in btnFunction_Click and comStop.
+                        if( sf.State == AutoOperation.Run || sf.State == AutoOperation.WaitTemp )
                         {
                             sf.Stop();
                         }
@@ -1428,11 +1428,17 @@ public class MainForm : Form
     {
         string strFont = lag.get_string( Lag.strList.Font );
         String st = lag.get_string( Lag.strList.Celcis );
-        e.Graphics.DrawString( st, new Font( strFont, 8, FontStyle.Regular ), new SolidBrush(Color.Black), new PointF( 142, 30 ) );
-        e.Graphics.DrawString( st, new Font( strFont, 8, FontStyle.Regular ), new SolidBrush( Color.Black ), new PointF( 142, 68 ) );
+        using (Font font = new Font( strFont, 8, FontStyle.Regular ))
+        using (SolidBrush brush = new SolidBrush( Color.Black ))
+        using (Pen bluePen = new Pen( Color.Blue, 2 ))
+        using (Pen redPen = new Pen( Color.Red, 2 ))
+        {
+            e.Graphics.DrawString( st, font, brush, new PointF( 142, 30 ) );
+            e.Graphics.DrawString( st, font, brush, new PointF( 142, 68 ) );
 
-        e.Graphics.DrawLine( new Pen( new SolidBrush( Color.Blue ), 2), new Point( txtSV.Left, txtSV.Bottom + 2 ), new Point( txtSV.Right, txtSV.Bottom + 2 ) );
-        e.Graphics.DrawLine( new Pen( new SolidBrush( Color.Red ), 2), new Point( txtPV.Left, txtPV.Bottom + 2 ), new Point( txtPV.Right, txtPV.Bottom + 2 ) );
+            e.Graphics.DrawLine( bluePen, new Point( txtSV.Left, txtSV.Bottom + 2 ), new Point( txtSV.Right, txtSV.Bottom + 2 ) );
+            e.Graphics.DrawLine( redPen, new Point( txtPV.Left, txtPV.Bottom + 2 ), new Point( txtPV.Right, txtPV.Bottom + 2 ) );
+        }
     }
 
     protected override void OnPaint(PaintEventArgs e)
@@ -1440,8 +1446,13 @@ public class MainForm : Form
         if (BulletinBoard.ShowMV == true)
         {
             string strFont = lag.get_string( Lag.strList.Font );
-            e.Graphics.DrawString( "[%]", new Font( strFont, 8, FontStyle.Regular ), new SolidBrush( Color.Black ), new PointF( txtMV.Right + 1, txtMV.Bottom - 12 ) );
-            e.Graphics.DrawLine( new Pen( new SolidBrush( Color.Green ), 2), new Point( txtMV.Left, txtMV.Bottom + 2 ), new Point( txtMV.Right, txtMV.Bottom + 2 ) );
+            using (Font font = new Font( strFont, 8, FontStyle.Regular ))
+            using (SolidBrush brush = new SolidBrush( Color.Black ))
+            using (Pen greenPen = new Pen( Color.Green, 2 ))
+            {
+                e.Graphics.DrawString( "[%]", font, brush, new PointF( txtMV.Right + 1, txtMV.Bottom - 12 ) );
+                e.Graphics.DrawLine( greenPen, new Point( txtMV.Left, txtMV.Bottom + 2 ), new Point( txtMV.Right, txtMV.Bottom + 2 ) );
+            }
         }
 
         base.OnPaint(e);
@@ -1471,16 +1482,18 @@ public class MainForm : Form
             Bitmap bitmap = CaptureControl(this);
 
             // The date and time characters / : and space are replaced with underscores so the
-            // timestamp can be used in a file name. Any error during capture or save is ignored.
+            // timestamp can be used in a file name. An error during capture or save is shown.
             string tm = DateTime.Now.ToString();
             tm = tm.Replace( "/", "_" );
             tm = tm.Replace( ":", "_" );
             tm = tm.Replace( " ", "_" );
 
             bitmap.Save(PathName.PictureData + tm + ".bmp");
+            bitmap.Dispose();
         }
         catch
         {
+            MessageBox.Show( lag.get_string( Lag.strList.File_W_err ) );
         }
         finally
         {
@@ -1622,7 +1635,8 @@ public class MainForm : Form
 
     public bool IsConnect()
     {
-        if (temp == null)
+        // comStop keeps the disposed temp for F1 and F2, so its state tells whether the link is on.
+        if (temp == null || temp.ComState != enumComState.Run)
         {
             return false;
         }

@@ -130,6 +130,14 @@ static class Program
         catch (NullReferenceException)
         {
         }
+        finally
+        {
+            // The file is closed also when a write or SetAttributes fails.
+            if (SW != null)
+            {
+                SW.Close();
+            }
+        }
     }
     /*--- 例外・エラー処理追加終了 ---*/
 }

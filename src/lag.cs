@@ -722,20 +722,20 @@ public class Lag
 	{
 		string strLang;
 
-		// CurrentCulture.Name is compared exactly and case-sensitively. Only the five listed names
-		// select Japanese, and any other culture, including the invariant culture with an empty
-		// name, falls through to English.
+		// CurrentCulture.Name is compared exactly and case-sensitively. Only "ja" and "ja-JP"
+		// select Japanese; the Javanese names (jv) and any other culture, including the invariant
+		// culture with an empty name, get English.
 		strLang = System.Globalization.CultureInfo.CurrentCulture.Name;
 		if (strLang == "ja")
 			Language = langList.Japanese;
 		else if (strLang == "ja-JP")
 			Language = langList.Japanese;
 		else if (strLang == "jv")
-			Language = langList.Japanese;
+			Language = langList.English;
 		else if (strLang == "jv-Latn")
-			Language = langList.Japanese;
+			Language = langList.English;
 		else if (strLang == "jv-Latn-ID")
-			Language = langList.Japanese;
+			Language = langList.English;
 		else
 			Language = langList.English;
 

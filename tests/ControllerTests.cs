@@ -212,6 +212,7 @@ public class MonitoringJobsTests
 
             c.Buttons[0].PerformClick();
             Assert.Equal(enumButtonState.Off, c.Buttons[0].State);
+            Assert.False(c.Form.IsConnect());   // what the step form asks before a run
             string[] lines = File.ReadAllLines(Directory.GetFiles(PathName.HistoricalData).Single());
             Assert.Equal("Model:,NCB-100", lines[0].TrimStart('\uFEFF'));
             Assert.Equal("Time,SettingsTemp[℃], MesTemp[℃],State,Alarm", lines[2]);

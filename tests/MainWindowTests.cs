@@ -1,4 +1,5 @@
 using System;
+using System.Drawing;
 using System.Globalization;
 using System.IO;
 using System.Linq;
@@ -49,7 +50,7 @@ public class MainWindowTests
         string file = Path.GetTempFileName();
         File.WriteAllText(file,
             "Model:,NCB-100\r\nDate:,Sunday, 13 December 2026\r\nTime,SettingsTemp[℃], MesTemp[℃],State,Alarm\r\n" +
-            "12/13/2026 10:00:00,30,21.5,Run,\r\n12/13/2026 10:00:01,30,25,Run,\r\n\r\n" +
+            "12/13/2026 10:00:27,30,21.5,Run,\r\n12/13/2026 10:00:28,30,25,Run,\r\n\r\n" +
             "12/13/2026 10:05:00,30,34.5,Run,\r\n12/13/2026 10:05:01,30,33,Run,\r\n");
         using (var form = new MainForm(new Lag()))
         {
@@ -64,6 +65,16 @@ public class MainWindowTests
             Assert.Equal(19, graph.StartTemp);
             Assert.Equal(new DateTime(2026, 12, 13, 10, 0, 0), graph.StartTime);
             Assert.Equal(enumTimeScale.Sec30, graph.TimeScale);
+
+            // The gap's marker (10:00:30) first in the view is no point: nothing is drawn above
+            // PV 34.5 (y 112).
+            graph.StartTime = new DateTime(2026, 12, 13, 10, 0, 30);
+            using (var plot = new Bitmap(600, 500))
+            using (var g = Graphics.FromImage(plot))
+            {
+                P(graph, "PB_Paint", null, new PaintEventArgs(g, new Rectangle(0, 0, 600, 500)));
+                Assert.All(Enumerable.Range(0, 100), y => Assert.True(plot.GetPixel(449, y).R < 128 || plot.GetPixel(449, y).G > 128));
+            }
         }
         File.Delete(file);
     }
