@@ -121,7 +121,10 @@ public class AlarmMonitor : Form
     {
         // The form has no border or caption, so the title is painted here. The text box starts at
         // y = 40, below it.
-        e.Graphics.DrawString(lag.get_string( Lag.strList.Star_AlmHis), new Font(lag.get_string(Lag.strList.Font), 20, FontStyle.Bold), new SolidBrush(Color.Red), new PointF(5,2));
+        using (Font f = new Font(lag.get_string(Lag.strList.Font), 20, FontStyle.Bold))
+        {
+            e.Graphics.DrawString(lag.get_string( Lag.strList.Star_AlmHis), f, Brushes.Red, new PointF(5,2));
+        }
         base.OnPaint(e);
     }
 }

@@ -79,6 +79,7 @@ public class CButton : Button
         // room on both axes; if nothing fits, it ends at size 2.
         for (float size = 30; size > 1; size--)
         {
+            font.Dispose();
             //指定したサイズ
             font = new Font(lag.get_string(Lag.strList.Font), size, FontStyle.Bold);
             Size s = TextRenderer.MeasureText(e.Graphics, Mark, font);
@@ -116,5 +117,9 @@ public class CButton : Button
             //白文字書いて
             e.Graphics.DrawString(this.Mark, font, b, this.ClientRectangle, sf);
         }
+        font.Dispose();
+        b.Dispose();
+        b2.Dispose();
+        sf.Dispose();
     }
 }

@@ -134,6 +134,7 @@ public class DesignedButton : Button
             hoge = (state == enumButtonState.Off) ? OnstrDrawString : OffstrDrawString;
             stringSize = pevent.Graphics.MeasureString(hoge, PaintFont);
             if ((stringSize.Height < Height*0.9) && (stringSize.Width < Width*0.9)) { isEnabled = false; }
+            else { PaintFont.Dispose(); }
             fSize = fSize - 0.1f;
         }
         //文字の描画位置を求める
@@ -142,20 +143,21 @@ public class DesignedButton : Button
         // gives a 2.7px shift.
         float hj = Font.Size * 0.3f;
         PointF P2 = new PointF(P.X + hj, P.Y + hj);
-        Color c = (lag.get_language() == Lag.langList.Japanese) ? Color.White : Color.Black; 
+        Brush c = (lag.get_language() == Lag.langList.Japanese) ? Brushes.White : Brushes.Black; 
         //文字の描画
         hoge = (state == enumButtonState.Off) ? OnstrDrawString : OffstrDrawString;
         
-        if (isMouseDown) { pevent.Graphics.DrawString(hoge, PaintFont, new SolidBrush(c), P); }
+        if (isMouseDown) { pevent.Graphics.DrawString(hoge, PaintFont, c, P); }
         else
         {
             if (lag.get_language() == Lag.langList.Japanese)
             {
-                if (BackColor == Color.LightCoral) { pevent.Graphics.DrawString(hoge, PaintFont, new SolidBrush(Color.Red), P2); }
-                else { pevent.Graphics.DrawString(hoge, PaintFont, new SolidBrush(Color.DarkGray), P2); }
+                if (BackColor == Color.LightCoral) { pevent.Graphics.DrawString(hoge, PaintFont, Brushes.Red, P2); }
+                else { pevent.Graphics.DrawString(hoge, PaintFont, Brushes.DarkGray, P2); }
             }
-            pevent.Graphics.DrawString(hoge, PaintFont, new SolidBrush(c), P);
+            pevent.Graphics.DrawString(hoge, PaintFont, c, P);
         }
+        PaintFont.Dispose();
     }
     protected override bool IsInputKey(Keys keyData)
     {
@@ -234,6 +236,7 @@ public class DesignedButton2 : Button
             // This shrinks until the text fits the full size, with no 90% margin. If Text is null,
             // MeasureString returns zero and the loop stops at once.
             if ((stringSize.Height < Height) && (stringSize.Width < Width)) { isEnabled = false; }
+            else { PaintFont.Dispose(); }
             fSize = fSize - 0.1f;
         }
         //文字の描画位置を求める
@@ -241,13 +244,14 @@ public class DesignedButton2 : Button
         float hj = Font.Size * 0.3f;
         PointF P2 = new PointF(P.X + hj, P.Y + hj);
         //文字の描画
-        if (isMouseDown) { pevent.Graphics.DrawString(strDrawString, PaintFont, new SolidBrush(Color.White), P); }
+        if (isMouseDown) { pevent.Graphics.DrawString(strDrawString, PaintFont, Brushes.White, P); }
         else
         {
-            if (BackColor == Color.LightCoral) { pevent.Graphics.DrawString(strDrawString, PaintFont, new SolidBrush(Color.Red), P2); }
-            else { pevent.Graphics.DrawString(strDrawString, PaintFont, new SolidBrush(Color.DarkGray), P2); }
-            pevent.Graphics.DrawString(strDrawString, PaintFont, new SolidBrush(Color.White), P);
+            if (BackColor == Color.LightCoral) { pevent.Graphics.DrawString(strDrawString, PaintFont, Brushes.Red, P2); }
+            else { pevent.Graphics.DrawString(strDrawString, PaintFont, Brushes.DarkGray, P2); }
+            pevent.Graphics.DrawString(strDrawString, PaintFont, Brushes.White, P);
         }
+        PaintFont.Dispose();
     }
     protected override bool IsInputKey(Keys keyData)
     {

@@ -21,7 +21,10 @@ public class EndInformationForm : Form
     {
         string s = lag.get_string(Lag.strList.SaveData_End);
         s = s + lag.get_string(Lag.strList.WaitSecond);
-        e.Graphics.DrawString(s, new Font(lag.get_string(Lag.strList.Font), 15, FontStyle.Bold), new SolidBrush(Color.Green), new PointF(7, 7));
+        using (Font f = new Font(lag.get_string(Lag.strList.Font), 15, FontStyle.Bold))
+        {
+            e.Graphics.DrawString(s, f, Brushes.Green, new PointF(7, 7));
+        }
         base.OnPaint(e);
     }
 }

@@ -83,7 +83,10 @@ public class ExporterMainForm : Form
     }
     protected override void OnPaint(PaintEventArgs e)
     {
-        e.Graphics.DrawString(lag.get_string(Lag.strList.DelLog), new Font(lag.get_string(Lag.strList.Font), 9, FontStyle.Regular), new SolidBrush(Color.Black), new PointF(10, 2));
+        using (Font f = new Font(lag.get_string(Lag.strList.Font), 9, FontStyle.Regular))
+        {
+            e.Graphics.DrawString(lag.get_string(Lag.strList.DelLog), f, Brushes.Black, new PointF(10, 2));
+        }
         base.OnPaint(e);
     }
 }

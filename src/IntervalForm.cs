@@ -61,11 +61,14 @@ public class IntervalForm : Form
     protected override void OnPaint(PaintEventArgs e)
     {
         // The box spans x 20 to 100, so the unit label drawn at x 102 sits just right of it.
-        e.Graphics.DrawString(
-            lag.get_string(Lag.strList.sec_lab),
-            new Font(lag.get_string(Lag.strList.Font), 8, FontStyle.Regular),
-            new SolidBrush(Color.Black),
-            new PointF(102, 25));
+        using (Font f = new Font(lag.get_string(Lag.strList.Font), 8, FontStyle.Regular))
+        {
+            e.Graphics.DrawString(
+                lag.get_string(Lag.strList.sec_lab),
+                f,
+                Brushes.Black,
+                new PointF(102, 25));
+        }
         base.OnPaint(e);
     }
 }

@@ -45,11 +45,14 @@ public class Record : Panel
     protected override void OnPaint(PaintEventArgs e)
     {
         // Size is shown in decimal kB, e.g. 2500 bytes gives "2.5[kB]".
-        e.Graphics.DrawString(
-            FI.Name + " : " + Convert.ToString(FI.Length / 1000f) + "[kB]",
-            new Font(lag.get_string(Lag.strList.Font), 9, FontStyle.Regular),
-            new SolidBrush(Color.Black), 
-            new PointF(20, 2));
+        using (Font f = new Font(lag.get_string(Lag.strList.Font), 9, FontStyle.Regular))
+        {
+            e.Graphics.DrawString(
+                FI.Name + " : " + Convert.ToString(FI.Length / 1000f) + "[kB]",
+                f,
+                Brushes.Black,
+                new PointF(20, 2));
+        }
         base.OnPaint(e);
     }
 }

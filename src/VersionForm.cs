@@ -69,14 +69,17 @@ public class VersionForm : System.Windows.Forms.Form
     protected override void OnPaint(PaintEventArgs e)
     {
         string font = lag.get_string(Lag.strList.Font);
-        e.Graphics.DrawString(ver.ProductName + "    Version " + ver.ProductVersion,
-            new Font(font, 8, FontStyle.Regular), new SolidBrush(Color.Black), new PointF(82, 20));
-        e.Graphics.DrawString(ver.CompanyName,
-            new Font(font, 8, FontStyle.Regular), new SolidBrush(Color.Black), new PointF(82, 70));
-        e.Graphics.DrawString(ver.LegalCopyright,
-            new Font(font, 8, FontStyle.Regular), new SolidBrush(Color.Black), new PointF(42, 90));
-        e.Graphics.DrawString(ver.Comments,
-            new Font(font, 8, FontStyle.Regular), new SolidBrush(Color.Black), new PointF(42, 110));
+        using (Font f = new Font(font, 8, FontStyle.Regular))
+        {
+            e.Graphics.DrawString(ver.ProductName + "    Version " + ver.ProductVersion,
+                f, Brushes.Black, new PointF(82, 20));
+            e.Graphics.DrawString(ver.CompanyName,
+                f, Brushes.Black, new PointF(82, 70));
+            e.Graphics.DrawString(ver.LegalCopyright,
+                f, Brushes.Black, new PointF(42, 90));
+            e.Graphics.DrawString(ver.Comments,
+                f, Brushes.Black, new PointF(42, 110));
+        }
         base.OnPaint(e);
     }
 }

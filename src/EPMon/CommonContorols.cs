@@ -407,11 +407,13 @@ namespace EPMon
                 color = Color.Black;
             }
 
+            Font f = new Font(font, fsize, style);
+            SolidBrush b = new SolidBrush(color);
             if (isMouseDown)
             {
-                e.Graphics.DrawString(moji, new Font(font, fsize, style),
+                e.Graphics.DrawString(moji, f,
 
-                                        new SolidBrush(color),
+                                        b,
                                         new PointF(3, 8));
             }
             else
@@ -419,16 +421,18 @@ namespace EPMon
                 if (lag.get_language() == Lag.langList.Japanese)
                 {
                     e.Graphics.DrawString(moji,
-                                            new Font(font, fsize, style),
-                                            new SolidBrush(Color.DarkGray),
+                                            f,
+                                            Brushes.DarkGray,
                                             new PointF(5, 10));
                 }
 
                 e.Graphics.DrawString(moji,
-                                        new Font(font, fsize, style),
-                                        new SolidBrush(color),
+                                        f,
+                                        b,
                                         new PointF(3, 8));
             }
+            f.Dispose();
+            b.Dispose();
         }
     }
 
@@ -742,7 +746,7 @@ namespace EPMon
                 int j = 0;
                 foreach (Point[] lpt in poly)
                 {
-                    if (j != 0) e.Graphics.FillPolygon(new SolidBrush(Color.White), lpt);
+                    if (j != 0) e.Graphics.FillPolygon(Brushes.White, lpt);
                     j++;
                 }
             }
@@ -751,8 +755,8 @@ namespace EPMon
                 int j = 0;
                 foreach (Point[] lpt in poly)
                 {
-                    if (j == 0) e.Graphics.FillPolygon(new SolidBrush(Color.DarkGray), lpt);
-                    else e.Graphics.FillPolygon(new SolidBrush(Color.White), lpt);
+                    if (j == 0) e.Graphics.FillPolygon(Brushes.DarkGray, lpt);
+                    else e.Graphics.FillPolygon(Brushes.White, lpt);
 
                     j++;
                 }
@@ -777,6 +781,16 @@ namespace EPMon
                 }
             }
             return base.IsInputKey(keyData);
+        }
+
+        protected override void Dispose(bool disposing)
+        {
+            if (disposing)
+            {
+                tm.Dispose();
+                if (tp != null) tp.Dispose();
+            }
+            base.Dispose(disposing);
         }
     }
 }
