@@ -13,6 +13,12 @@ public class DataGridViewMaskedTextBoxColumn : DataGridViewColumn {
         this.lag = lag;
     }
 
+    /// <summary>
+    /// The base Clone creates the copy through a parameterless constructor.
+    /// </summary>
+    public DataGridViewMaskedTextBoxColumn() : this(null) {
+    }
+
     public string Mask {
         get {
             return this.maskValue;
@@ -23,12 +29,13 @@ public class DataGridViewMaskedTextBoxColumn : DataGridViewColumn {
     }
 
     /// <summary>
-    /// Mask lives in this class, not in the base column, so Clone has to copy it or the copied
-    /// column would have an empty mask.
+    /// Mask and lag live in this class, not in the base column, so Clone has to copy them or the
+    /// copied column would have an empty mask.
     /// </summary>
     public override object Clone() {
         var col = (DataGridViewMaskedTextBoxColumn)base.Clone();
         col.Mask = this.Mask;
+        col.lag = this.lag;
         return col;
     }
 

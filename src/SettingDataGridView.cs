@@ -117,7 +117,7 @@ public class SettingDataGridView : DataGridView
                         this.formerStepTime = this.CurrentCell.Value.ToString();
                         break;
                     case 2:
-                        this.formerColumnTemp = this.CurrentCell.Value.ToString();
+                        this.formerColumnTemp = Convert.ToString(this.CurrentCell.Value);
                         break;
                 }
             }
@@ -163,8 +163,8 @@ public class SettingDataGridView : DataGridView
                 try
                 {
                     // Checks the text before this key is applied, so once the text is over 5
-                    // characters no further key, including backspace, is accepted.
-                    if (strText.Length > 5)
+                    // characters only backspace is accepted.
+                    if (strText.Length > 5 && e.KeyChar != (char)8)
                     {
                         e.Handled = true; //入力誤り対策
 
@@ -196,9 +196,9 @@ public class SettingDataGridView : DataGridView
                 try
                 {
                     strText = this.CurrentCell.Value.ToString();
-                    // An unfilled mask starts with the prompt '_', so a time that was not entered
-                    // clears the cell.
-                    if (strText[0] == '_')
+                    // An unfilled mask starts with the prompt '_', and an editor without the mask
+                    // (Mono's) leaves no text, so a time that was not entered clears the cell.
+                    if (strText.Length == 0 || strText[0] == '_')
                     {
                         this.CurrentCell.Value = null;
                         return;
@@ -229,6 +229,7 @@ public class SettingDataGridView : DataGridView
                     {
                         MessageBox.Show(lag.get_string(Lag.strList.SettingRange));
                         this.CurrentCell.Value = this.formerColumnTemp;
+                        break;
                     }
                     else if (this.CurrentCell.Value == null)
                     {
@@ -240,12 +241,14 @@ public class SettingDataGridView : DataGridView
                 {
                     MessageBox.Show(fe.Message);
                     this.CurrentCell.Value = this.formerColumnTemp;
+                    break;
                 }
                 finally
                 {
                     this.isEditing = false;
                 }
-                // Stored with exactly one decimal place, e.g. "25" becomes "25.0".
+                // Stored with exactly one decimal place, e.g. "25" becomes "25.0"; a reverted value
+                // is kept as it was held.
                 this.CurrentCell.Value = string.Format("{0:0.0}", Convert.ToSingle(this.CurrentCell.Value));
                 break;
         }

@@ -297,14 +297,14 @@ public class SettingForm : Form
     private void saveMenuItem_Click(object sender, EventArgs e)
     {
         // The title equals the bare table name only until a file has been opened or saved;
-        // afterwards the file name after the prefix is used to overwrite that file.
+        // afterwards that file, whose full path Read and Save record, is overwritten.
         if (this.Text == lag.get_string(Lag.strList.StepTable))
         {
             Save();
         }
         else
         {
-            Save(PathName.PrgSettingPath + this.Text.Replace(lag.get_string(Lag.strList.StepTable_), ""));
+            Save(BulletinBoard.FullPathName);
         }
         this.Refresh();
     }
@@ -372,16 +372,18 @@ public class SettingForm : Form
         {
             return;
         }
-        // Copies are inserted as one block below the last selected row; each copy lands at its
-        // source index plus the selection count. Example: rows 2 and 4 selected gives copies at 4
-        // and 6 after inserting two rows at 5, which shifts row 4 to 6.
+        // Copies are inserted as one block below the last selected row, in the order of their
+        // sources. Example: rows 2 and 4 selected gives copies at 5 and 6; the sources lie above
+        // the block, so they do not move.
         SDG.Rows.Insert(S.Max + 1, S.Count);
+        int n = S.Max;
         foreach (var i in S)
         {
-            SDG[0, i + S.Count].Style.BackColor = Color.FromKnownColor(KnownColor.Control);
-            SDG[1, i + S.Count].Value = SDG[1, i].Value;
-            SDG[2, i + S.Count].Value = SDG[2, i].Value;
-            SDG[3, i + S.Count].Value = SDG[3, i].Value;
+            n++;
+            SDG[0, n].Style.BackColor = Color.FromKnownColor(KnownColor.Control);
+            SDG[1, n].Value = SDG[1, i].Value;
+            SDG[2, n].Value = SDG[2, i].Value;
+            SDG[3, n].Value = SDG[3, i].Value;
         }
 
         Renumber();
@@ -422,10 +424,14 @@ public class SettingForm : Form
             S.Add(c.RowIndex);
         }
         // Each selected row is removed once, the last first, so a removal does not shift the rows
-        // still to be removed.
+        // still to be removed. During a run the rows up to the running step stay, so
+        // CurrentStepNumber still points at it.
         foreach (int i in S.Reverse())
         {
-            SDG.Rows.RemoveAt(i);
+            if (state == AutoOperation.Stop || i > CurrentStepNumber)
+            {
+                SDG.Rows.RemoveAt(i);
+            }
         }
         Renumber();
     }
@@ -504,6 +510,8 @@ public class SettingForm : Form
         SendData2(TempState.Stop, isButtonClick);
         CurrentStepNumber = 0;
         state = AutoOperation.Stop;
+        // A skip still pending when the run ends must not act on the next run's first step change.
+        isSkipClick = false;
         // The UI thread waits 800 ms after the stop is sent before row styles are restored.
         System.Threading.Thread.Sleep(800);
 
@@ -575,7 +583,7 @@ public class SettingForm : Form
                             {
                                 state = formerState;
                             }
-                            StrageRemainTime = TimeSpan.Parse(Convert.ToString(SDG[1, CurrentStepNumber].Value));
+                            StrageRemainTime = StrToTimeSpan.Change(Convert.ToString(SDG[1, CurrentStepNumber].Value));
                             isSkipClick = false;
                         }
                     }
@@ -590,7 +598,7 @@ public class SettingForm : Form
                 {
                     // Until the setpoint is reached the full step duration is held in reserve, so
                     // StepRemainTime shows the whole step.
-                    NextTime = DateTime.Now + TimeSpan.Parse(Convert.ToString(SDG[1, CurrentStepNumber].Value));
+                    NextTime = DateTime.Now + StrToTimeSpan.Change(Convert.ToString(SDG[1, CurrentStepNumber].Value));
                     // TRC collects PV samples against the setpoint; it was built with 0, 0.4 and
                     // 300, and InLimit decides when waiting ends. Clear empties it so the next
                     // waiting step starts fresh.
@@ -691,8 +699,9 @@ public class SettingForm : Form
         if (state == AutoOperation.Pause)
         {
             // Resuming goes back to WaitTemp when the step has the wait flag, so a pause during
-            // waiting re-checks the temperature.
-            if (Convert.ToBoolean(SDG[3, CurrentStepNumber].Value))
+            // waiting re-checks the temperature; a step that had reached it (paused in Run) keeps
+            // running with its remaining time.
+            if (Convert.ToBoolean(SDG[3, CurrentStepNumber].Value) && formerState != AutoOperation.Run)
             {
                 state = AutoOperation.WaitTemp;
             }
@@ -704,6 +713,7 @@ public class SettingForm : Form
         }
         else if (state == AutoOperation.Run || state == AutoOperation.WaitTemp)
         {
+            formerState = state;
             state = AutoOperation.Pause;
             // The remaining time is captured before the state is read again by the timer, which
             // then holds NextTime at now plus this value.
@@ -746,8 +756,8 @@ public class SettingForm : Form
         {
             foreach (DataGridViewCell c in ((DataGridViewRow)row).Cells)
             {
-                // Each cell's Value must be non-null, since it is converted with ToString.
-                csvData += c.Value.ToString();
+                // A cell without a value (a time that was cleared) is written as an empty field.
+                csvData += Convert.ToString(c.Value);
                 csvData += ",";
             }
             // Drops the trailing comma of each row.
@@ -811,8 +821,11 @@ public class SettingForm : Form
             sr = new StreamReader(new FileStream(FileName, FileMode.Open, FileAccess.Read, FileShare.ReadWrite), Encoding.GetEncoding(lag.get_string(Lag.strList.Encode)));
             csvData = sr.ReadToEnd().ToString();
         }
-        catch
+        catch (Exception ex)
         {
+            // A file that cannot be read is reported and changes nothing.
+            System.Windows.Forms.MessageBox.Show(ex.Message);
+            return;
         }
         finally
         {
@@ -820,19 +833,19 @@ public class SettingForm : Form
             {
                 sr.Close();
             }
-            // The title is set to the file name even if reading threw.
-            this.Text = lag.get_string(Lag.strList.StepTable_) + Path.GetFileName(FileName);
         }
         // The keyword is taken from the first line minus one character, which assumes CRLF line
-        // ends; with no newline, first is -1 and Substring throws.
+        // ends; a file without a line break has no keyword.
         int first = csvData.IndexOf("\n"); //改行コードを調べる
-        string keyWord = csvData.Substring(0, first - 1);
+        string keyWord = first > 0 ? csvData.Substring(0, first - 1) : "";
         if (KeyWord != keyWord)
         {
             System.Windows.Forms.MessageBox.Show(lag.get_string(Lag.strList.NotAutoSetData));
             return;
         }
         csvData = csvData.Remove(0, first + 1);
+        // The file is taken from here on, so the title names it.
+        this.Text = lag.get_string(Lag.strList.StepTable_) + Path.GetFileName(FileName);
         // The existing rows are cleared only after the keyword check passes.
         if (SDG.Rows.Count != 0)
         {
@@ -853,6 +866,8 @@ public class SettingForm : Form
         }
         else
         {
+            // A program without rows is still the file that Save overwrites.
+            BulletinBoard.FullPathName = FileName;
             return;
         }
         LastUpDateTime = Convert.ToDateTime(ut);
@@ -905,7 +920,9 @@ public class SettingForm : Form
     protected override void OnPaint(PaintEventArgs e)
     {
         string s = lag.get_string(Lag.strList.LastDate) + LastUpDateTime.ToString();
-        e.Graphics.DrawString(s, new Font(lag.get_string(Lag.strList.Font), 10, FontStyle.Bold), new SolidBrush(Color.SteelBlue), new PointF(120, 38));
+        Font font = new Font(lag.get_string(Lag.strList.Font), 10, FontStyle.Bold);
+        e.Graphics.DrawString(s, font, Brushes.SteelBlue, new PointF(120, 38));
+        font.Dispose();
         base.OnPaint(e);
     }
     public TimeSpan StepRemainTime

@@ -15,9 +15,9 @@ public static class StrToTimeSpan
         // Underscores are removed first, so unfilled places in the typed text drop out.
         string parseVal = str.Replace("_", null);
         string dayStr = "";
-        string hourStr = "";
-        string minutesStr = "";
-        string secondsStr = "";
+        string hourStr = "0";
+        string minutesStr = "0";
+        string secondsStr = "0";
         char c = '.';
         if (parseVal.IndexOf(c) < 0)
         {
@@ -25,10 +25,10 @@ public static class StrToTimeSpan
         }
         else
         {
-            // The days value is taken as a single character and the separator after it is skipped,
-            // so "2.03:00:00" gives 2 days, while two-digit day values are read wrongly.
-            dayStr = parseVal.Substring(0, 1);
-            parseVal = parseVal.Substring(2);
+            // The days value is everything before the separator, so "2.03:00:00" gives 2 days and
+            // "12.03:00:00" gives 12.
+            dayStr = parseVal.Substring(0, parseVal.IndexOf(c));
+            parseVal = parseVal.Substring(parseVal.IndexOf(c) + 1);
         }
 
         c = ':';
@@ -103,8 +103,8 @@ public static class StrToTimeSpan
             count++;
         }
 
-        // A part that was never reached stays "", which makes Convert.ToInt32 throw, so "5" alone
-        // fails; values above normal limits carry over, so 90 minutes gives 1 h 30 min.
+        // A part that was never reached counts as 0, so "5" alone gives 5 hours, as the mask's
+        // "5_:__:__" does; values above normal limits carry over, so 90 minutes gives 1 h 30 min.
         return new TimeSpan(
                 Convert.ToInt32(dayStr),
                 Convert.ToInt32(hourStr),
