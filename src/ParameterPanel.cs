@@ -994,16 +994,18 @@ public class ParameterPanel : Panel
     {
         // The label is drawn at the left edge. Its position is fixed, so a long label can run
         // under the editor, which starts at x = 120.
-        e.Graphics.DrawString(strItem, new Font("ＭＳ Ｐ ゴシック", 8f), new SolidBrush(Color.Black), new PointF(3f, 4f));
+        Font font = new Font("ＭＳ Ｐ ゴシック", 8f);
+        e.Graphics.DrawString(strItem, font, Brushes.Black, new PointF(3f, 4f));
         // The unit is drawn 3 px to the right of whichever editor the row uses.
         if (cbBox == null)
         {
-            e.Graphics.DrawString(strUnit, new Font("ＭＳ Ｐ ゴシック", 8f), new SolidBrush(Color.Black), new PointF(textBox.Right + 3, 4f));
+            e.Graphics.DrawString(strUnit, font, Brushes.Black, new PointF(textBox.Right + 3, 4f));
         }
         else
         {
-            e.Graphics.DrawString(strUnit, new Font("ＭＳ Ｐ ゴシック", 8f), new SolidBrush(Color.Black), new PointF(cbBox.Right + 3, 4f));
+            e.Graphics.DrawString(strUnit, font, Brushes.Black, new PointF(cbBox.Right + 3, 4f));
         }
+        font.Dispose();
 
         base.OnPaint(e);
     }

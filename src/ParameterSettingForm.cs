@@ -2149,40 +2149,41 @@ public class ParameterSettingForm : Form
     openFileDialog1.CheckFileExists = true;
     openFileDialog1.CheckPathExists = true;
 
-    if (openFileDialog1.ShowDialog() == DialogResult.OK)
+    // Only a file that was read changes the title and the shared name, which overwrite save
+    // uses later.
+    if (openFileDialog1.ShowDialog() == DialogResult.OK && this.Read(openFileDialog1.FileName))
     {
-      // The title changes to show the file name. The shared name is what overwrite save uses
-      // later.
       this.Text = "パラメータ設定表_" + Path.GetFileName(openFileDialog1.FileName);
       BulletinBoard.ParameterFileName = openFileDialog1.FileName;
-      this.Read(openFileDialog1.FileName);
       saveMenuItem.Enabled = true;
     }
   }
 
   /// <summary>
   /// Loads a CSV made by Save. Each line is "name,value", and lines must be in the same order as
-  /// pp, because values are matched by position, not by name.
+  /// pp, because values are matched by position, not by name. Returns false when nothing was read.
   /// </summary>
-  public void Read(string FileName)
+  public bool Read(string FileName)
   {
     //ファイルのショートカット禁止
-    if (FileName.Length <= 0) return;
+    if (FileName.Length <= 0) return false;
 
     //ファイルのチェック
-    if (File.Exists(FileName) == false) return;
+    if (File.Exists(FileName) == false) return false;
 
     StreamReader objReader = null;
     string strWork = "";
     try
     {
       // The encoding comes from the language settings, so a file saved under one encoding setting
-      // should be read under the same one. If reading fails, strWork stays empty.
+      // should be read under the same one. A file that cannot be read is reported and loads nothing.
       objReader = new StreamReader(new FileStream(FileName, FileMode.Open, FileAccess.Read, FileShare.ReadWrite), Encoding.GetEncoding(lag.get_string(Lag.strList.Encode)));
       strWork = objReader.ReadToEnd().ToString();
     }
     catch
     {
+      MessageBox.Show("ファイル読み込みエラーが発生しました。");
+      return false;
     }
     finally
     {
@@ -2195,14 +2196,15 @@ public class ParameterSettingForm : Form
 
     // Odd tokens are values, and i / 2 gives their row. Example: "a,1\r\nb,2" gives a, 1, b, 2, so
     // pp[0]=1 and pp[1]=2. An empty token after a final line break falls on an even index and is
-    // skipped.
+    // skipped, and so are rows past the last panel (a file of the other equipment type).
     foreach (string strWork1 in strWork.Split(new Char[] { ',' }))
     {
-      if (i % 2 != 0)
+      if (i % 2 != 0 && i / 2 < pp.Length)
         pp[i / 2].Value = strWork1;
 
       i++;
     }
+    return true;
   }
 
   private void saveMenuItem_Click(object sender, EventArgs e)

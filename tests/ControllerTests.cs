@@ -223,6 +223,12 @@ public class MonitoringJobsTests
             }
             Assert.Equal(30f, temp.SV);
             Assert.Equal("30.0", box.Text);
+            foreach (string key in new[] { "Clear", "-", ".", "Enter" })
+            {
+                P(box, "RecieveText", key);   // no number: the old value stays
+            }
+            Assert.Equal(30f, temp.SV);
+            Assert.Equal("30.0", box.Text);
         }
     }
 

@@ -48,6 +48,16 @@ public class EngineeringTests
             var rows = (ParameterPanel[])P(parameters, "pp");
             Press(rows[84], 0);   // SV upper limit, address B2
             Assert.Equal("99.9", rows[84].Value);
+
+            // A row that holds no number ("-" alone) goes back to its value at Enter.
+            var box = (TextBoxForGeneral)P(rows[0], "textBox");
+            rows[0].Value = "-1.5";
+            P(box, "OnGotFocus", EventArgs.Empty);
+            P(box, "OnKeyDown", new KeyEventArgs(Keys.Delete));
+            box.Text = "-";
+            P(box, "OnKeyDown", new KeyEventArgs(Keys.Enter));
+            Assert.Equal("-1.5", rows[0].Value);
+            Assert.True(((Button[])P(rows[0], "btnFunction"))[1].Enabled);
             parameters.Close();
         }
     }
@@ -121,6 +131,20 @@ public class EngineeringTests
             rows[92].Value = 0;
             form.Read(file);
             Assert.Equal(new object[] { "-1.5", 1, 1 }, new[] { rows[0].Value, rows[8].Value, rows[92].Value });
+
+            // A row past the last panel (a file of the other equipment) is passed over; a locked
+            // file is reported and loads nothing.
+            File.AppendAllText(file, "x,1\r\n");
+            form.Read(file);
+            Assert.Equal("-1.5", rows[0].Value);
+            rows[0].Value = "2.5";
+            using (var boxes = new MessageBoxes())
+            using (new FileStream(file, FileMode.Open, FileAccess.Read, FileShare.None))
+            {
+                form.Read(file);
+                Assert.Equal(1, boxes.Count);
+            }
+            Assert.Equal("2.5", rows[0].Value);
         }
         File.Delete(file);
     }

@@ -345,7 +345,9 @@ namespace EPMon {
                         break;
                 }
             } catch {
-                return;
+                // Text that is no number, such as a lone "-", goes back to the value held before
+                // editing, which the switch below formats and commits.
+                base.Text = OldValue.ToString();
             }
 
             //数値を正確に形成したことを保存
@@ -877,6 +879,9 @@ namespace EPMon {
                         break;
                 }
             } catch {
+                // Text that is no number, such as "-." from the keypad, goes back to the value held
+                // before editing, which the switch below formats and commits.
+                base.Text = OldValue.ToString();
             }
 
             //数値を正確に形成したことを保存
