@@ -46,7 +46,14 @@ public sealed class StandIn : IDisposable
     {
         if (!process.HasExited)
         {
-            Send("quit");
+            try
+            {
+                Send("quit");
+            }
+            catch (IOException)
+            {
+                // A "quit" sent by the test itself is ending it already.
+            }
             process.WaitForExit(5000);
         }
     }
