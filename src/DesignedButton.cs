@@ -152,7 +152,7 @@ public class DesignedButton : Button
         {
             if (lag.get_language() == Lag.langList.Japanese)
             {
-                if (BackColor == Color.LightCoral) { pevent.Graphics.DrawString(hoge, PaintFont, Brushes.Red, P2); }
+                if (BackColor == Color.LightSalmon) { pevent.Graphics.DrawString(hoge, PaintFont, Brushes.Red, P2); }
                 else { pevent.Graphics.DrawString(hoge, PaintFont, Brushes.DarkGray, P2); }
             }
             pevent.Graphics.DrawString(hoge, PaintFont, c, P);

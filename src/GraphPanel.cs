@@ -655,6 +655,11 @@ public class GraphPanel : System.Windows.Forms.Panel
             tp.SetToolTip(this, lag.get_string(Lag.strList.ScrollTemp));
             isShown = true;
         }
+        else if (!(e.X >= PB.Left && e.X <= PB.Right && e.Y >= PB.Bottom) && !(e.X <= PB.Left && e.Y <= PB.Bottom))
+        {
+            // Outside both axis areas, so the tooltip is set again on entering either of them.
+            isShown = false;
+        }
         base.OnMouseMove(e);
     }
 
@@ -681,30 +686,33 @@ public class GraphPanel : System.Windows.Forms.Panel
 
     protected override void OnPaint(PaintEventArgs e)
     {
+        // The two label fonts are made once per paint and released at its end.
+        Font font8 = new Font(strFont, 8, FontStyle.Regular);
+        Font font10 = new Font(strFont, 10, FontStyle.Regular);
         for (int i = 0; i < 7; i++)
         {
             // A label every two divisions: 7 labels, 100 px apart, across the 600 px plot.
             int s = (int)timeScale * i * 2;
             DateTime dt = startTime + new TimeSpan(0, 0, s);
             string strTemp = dt.Day.ToString() + "/" + dt.TimeOfDay.ToString();
-            e.Graphics.DrawString(strTemp, new Font(strFont, 8, FontStyle.Regular),
-                new SolidBrush(Color.Black), new PointF(PB.Left - 20 + i * 100, PB.Bottom + 7));
+            e.Graphics.DrawString(strTemp, font8,
+                Brushes.Black, new PointF(PB.Left - 20 + i * 100, PB.Bottom + 7));
         }
         // The bracket from PB.Right - 98 to PB.Right - 48 is 50 px wide, one time division, with
         // an arrow head at each end.
-        e.Graphics.DrawLine(new Pen(new SolidBrush(Color.Black), 1),
+        e.Graphics.DrawLine(Pens.Black,
                 new Point(PB.Right - 98, PB.Top), new Point(PB.Right - 98, PB.Top - 10));
-        e.Graphics.DrawLine(new Pen(new SolidBrush(Color.Black), 1),
+        e.Graphics.DrawLine(Pens.Black,
                 new Point(PB.Right - 48, PB.Top), new Point(PB.Right - 48, PB.Top - 10));
-        e.Graphics.DrawLine(new Pen(new SolidBrush(Color.Black), 1),
+        e.Graphics.DrawLine(Pens.Black,
                 new Point(PB.Right - 98, PB.Top - 7), new Point(PB.Right - 48, PB.Top - 7));       //(98,-7)⇔(48,-7)
-        e.Graphics.DrawLine(new Pen(new SolidBrush(Color.Black), 1),
+        e.Graphics.DrawLine(Pens.Black,
                 new Point(PB.Right - 98, PB.Top - 7), new Point(PB.Right - 88, PB.Top - 9));
-        e.Graphics.DrawLine(new Pen(new SolidBrush(Color.Black), 1),
+        e.Graphics.DrawLine(Pens.Black,
                 new Point(PB.Right - 98, PB.Top - 7), new Point(PB.Right - 88, PB.Top - 5));
-        e.Graphics.DrawLine(new Pen(new SolidBrush(Color.Black), 1),
+        e.Graphics.DrawLine(Pens.Black,
                 new Point(PB.Right - 58, PB.Top - 5), new Point(PB.Right - 48, PB.Top - 7));
-        e.Graphics.DrawLine(new Pen(new SolidBrush(Color.Black), 1),
+        e.Graphics.DrawLine(Pens.Black,
                 new Point(PB.Right - 58, PB.Top - 9), new Point(PB.Right - 48, PB.Top - 7));       //方向矢印
         Lag.strList strTimeScale = Lag.strList.NonStr;
         switch (timeScale)
@@ -746,32 +754,32 @@ public class GraphPanel : System.Windows.Forms.Panel
                 strTimeScale = Lag.strList.Time6hour;
                 break;
         }
-        e.Graphics.DrawString(lag.get_string(strTimeScale), new Font(strFont, 8, FontStyle.Regular),
-             new SolidBrush(Color.Black), new PointF(PB.Right - 90, PB.Top - 25));                  //一目盛あたりの駆動時間
-        e.Graphics.DrawString(lag.get_string(Lag.strList.TimeLabel), new Font(strFont, 8, FontStyle.Regular),
-             new SolidBrush(Color.Black), new PointF(PB.Left + 250, PB.Bottom + 25));               //時間軸ラベル
+        e.Graphics.DrawString(lag.get_string(strTimeScale), font8,
+             Brushes.Black, new PointF(PB.Right - 90, PB.Top - 25));                  //一目盛あたりの駆動時間
+        e.Graphics.DrawString(lag.get_string(Lag.strList.TimeLabel), font8,
+             Brushes.Black, new PointF(PB.Left + 250, PB.Bottom + 25));               //時間軸ラベル
 
         // 11 labels mark the edges of the 10 divisions, 50 px apart.
         for (int i = 0; i < 11; i++)
         {
             string strTemp = Convert.ToString(startTemp + i * (int)tempScale);
-            e.Graphics.DrawString(strTemp, new Font(strFont, 8, FontStyle.Regular),
-                    new SolidBrush(Color.Black), new PointF(PB.Left - 25, PB.Bottom - 5 - i * 50));
+            e.Graphics.DrawString(strTemp, font8,
+                    Brushes.Black, new PointF(PB.Left - 25, PB.Bottom - 5 - i * 50));
         }
         // This vertical bracket spans 50 px, one temperature division.
-        e.Graphics.DrawLine(new Pen(new SolidBrush(Color.Black), 1),
+        e.Graphics.DrawLine(Pens.Black,
                 new Point(PB.Right, PB.Top + 52), new Point(PB.Right + 10, PB.Top + 52));
-        e.Graphics.DrawLine(new Pen(new SolidBrush(Color.Black), 1),
+        e.Graphics.DrawLine(Pens.Black,
                 new Point(PB.Right, PB.Top + 102), new Point(PB.Right + 10, PB.Top + 102));
-        e.Graphics.DrawLine(new Pen(new SolidBrush(Color.Black), 1),
+        e.Graphics.DrawLine(Pens.Black,
                 new Point(PB.Right + 7, PB.Top + 52), new Point(PB.Right + 7, PB.Top + 102));
-        e.Graphics.DrawLine(new Pen(new SolidBrush(Color.Black), 1),
+        e.Graphics.DrawLine(Pens.Black,
                 new Point(PB.Right + 7, PB.Top + 52), new Point(PB.Right + 9, PB.Top + 62));
-        e.Graphics.DrawLine(new Pen(new SolidBrush(Color.Black), 1),
+        e.Graphics.DrawLine(Pens.Black,
                 new Point(PB.Right + 7, PB.Top + 52), new Point(PB.Right + 5, PB.Top + 62));
-        e.Graphics.DrawLine(new Pen(new SolidBrush(Color.Black), 1),
+        e.Graphics.DrawLine(Pens.Black,
                 new Point(PB.Right + 9, PB.Top + 92), new Point(PB.Right + 7, PB.Top + 102));
-        e.Graphics.DrawLine(new Pen(new SolidBrush(Color.Black), 1),
+        e.Graphics.DrawLine(Pens.Black,
                 new Point(PB.Right + 5, PB.Top + 92), new Point(PB.Right + 7, PB.Top + 102));
         Lag.strList strTempScale = Lag.strList.NonStr;
         switch (tempScale)
@@ -792,14 +800,16 @@ public class GraphPanel : System.Windows.Forms.Panel
                 strTempScale = Lag.strList.Temp20c;
                 break;
         }
-        e.Graphics.DrawString(lag.get_string(strTempScale), new Font(strFont, 10, FontStyle.Regular),
-                new SolidBrush(Color.Black), new PointF(PB.Right + 8, PB.Top + 67));                    //一目もりあたりの調整温度
+        e.Graphics.DrawString(lag.get_string(strTempScale), font10,
+                Brushes.Black, new PointF(PB.Right + 8, PB.Top + 67));                    //一目もりあたりの調整温度
         // After a 270° turn a point (x, y) is drawn at (y, -x). So (-300, 10) puts the label at x
         // = 10, y = 300, reading upward.
         e.Graphics.RotateTransform(270);
-        e.Graphics.DrawString(lag.get_string(Lag.strList.TempLabel), new Font(strFont, 10, FontStyle.Regular),
-                new SolidBrush(Color.Black), new PointF(-300, 10));                                  //温度軸ラベル
+        e.Graphics.DrawString(lag.get_string(Lag.strList.TempLabel), font10,
+                Brushes.Black, new PointF(-300, 10));                                  //温度軸ラベル
         e.Graphics.RotateTransform(0);
+        font8.Dispose();
+        font10.Dispose();
         base.OnPaint(e);
     }
 

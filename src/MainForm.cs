@@ -682,7 +682,7 @@ public class MainForm : Form
             }
         }
         
-        // temp is disposed but not set to null, so IsConnect keeps returning true afterwards.
+        // temp is disposed but not set to null; IsConnect reads its Stop state afterwards.
         // ComStart builds a new Temp only when IsOpen is false.
         if (temp != null)
         {
@@ -1961,7 +1961,8 @@ public class MainForm : Form
                         if (!success)
                         {
                             MessageBox.Show( lag.get_string( Lag.strList.NonConnTempCtrl ) );
-                            // The half-built form is dropped, so the next key press connects again.
+                            // The half-built form is released, so the next key press connects again.
+                            AF.Dispose();
                             AF = null;
                             return;
                         }
@@ -1983,7 +1984,8 @@ public class MainForm : Form
                         if (!success)
                         {
                             MessageBox.Show( lag.get_string( Lag.strList.NonConnTempCtrl ) );
-                            // The half-built form is dropped, so the next key press connects again.
+                            // The half-built form is released, so the next key press connects again.
+                            PO.Dispose();
                             PO = null;
                             return;
                         }

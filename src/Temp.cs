@@ -185,7 +185,9 @@ public class Temp:SerialPort
             {
                 isConnect = true;
                 timerDelegate = new TimerCallback(AsyncScan);
-                autoEvent = new AutoResetEvent(false);
+                // Set while no scan is running: AsyncScan clears it for its run, and ComStop waits
+                // on it.
+                autoEvent = new AutoResetEvent(true);
                 // The timer is created disabled. Polling starts only when ComStart arms it, and
                 // timer stays null when the probe fails.
                 timer = new System.Threading.Timer(timerDelegate, autoEvent, Timeout.Infinite, Timeout.Infinite);
@@ -1102,8 +1104,8 @@ public class Temp:SerialPort
     public void ComStop()
     {
         timer.Change(Timeout.Infinite, Timeout.Infinite);
-        // After disarming the timer, this waits up to one interval on autoEvent before reporting
-        // Stop.
+        // After disarming the timer, this waits on autoEvent for a scan still running, at most one
+        // interval, before reporting Stop.
         autoEvent.WaitOne(intervalTime, false);
         comState = enumComState.Stop;
     }
@@ -1709,8 +1711,10 @@ public class Temp:SerialPort
     /// <param name="o"></param>
     private void AsyncScan(object o)
     {
+        autoEvent.Reset();
         ScanPV();
         ScanState();
+        autoEvent.Set();
     }
 
     /// <summary>

@@ -260,12 +260,9 @@ namespace EPMon {
                         if (Text.Length <= 0) {
                             isComplete = true;
                             // Uses base.Text so the setter does not raise BeginEdit. It then calls
-                            // CheckText again on the restored text, so EndEdit is raised by both
-                            // the inner call and the next line. That makes two EndEdit calls, and
-                            // an unhandled NullReferenceException if no handler is attached.
+                            // CheckText again on the restored text, which raises EndEdit once.
                             base.Text = string.Format("{0:0}", OldValue);
                             CheckText();
-                            EndEdit();
                             return;
                         }
 
