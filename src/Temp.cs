@@ -1779,8 +1779,7 @@ public class Temp:SerialPort
                             string slvErr = Convert.ToChar(recieveMessage[4]).ToString()
                                 + Convert.ToChar(recieveMessage[5]).ToString()
                                 + Convert.ToChar(recieveMessage[6]).ToString();
-                            int errCode = Convert.ToInt32(slvErr);
-                            switch (errCode)
+                            switch (Convert.ToInt32(slvErr))
                             {
                                 case 0:
                                     CustomDebug.Print("測定温度取得," + ComAlarm.BccErrorSlave.ToString(), sw.ElapsedMilliseconds, recieveMessage);
@@ -1832,8 +1831,7 @@ public class Temp:SerialPort
                 CustomDebug.Print("測定温度取得," + ComAlarm.TimeoutError.ToString(), sw.ElapsedMilliseconds, recieveMessage);
                 ContinusComErrorCnt++;
 
-                // The literal 5 here matches MaxContinuousBlackOutTime.
-                if (ContinusComErrorCnt > 5)
+                if (ContinusComErrorCnt > MaxContinuousBlackOutTime)
                 {
                     ContinusComErrorCnt = 0;
                     comState = enumComState.Stop;
@@ -2329,8 +2327,7 @@ public class Temp:SerialPort
                             string slvErr = Convert.ToChar(recieveMessage[4]).ToString()
                                 + Convert.ToChar(recieveMessage[5]).ToString()
                                 + Convert.ToChar(recieveMessage[6]).ToString();
-                            int errCode = Convert.ToInt32(slvErr);
-                            switch (errCode)
+                            switch (Convert.ToInt32(slvErr))
                             {
                                 case 0:
                                     CustomDebug.Print("PV1," + ComAlarm.BccErrorSlave.ToString(), sw.ElapsedMilliseconds, recieveMessage);
@@ -2472,8 +2469,7 @@ public class Temp:SerialPort
     /// <returns>変換された数値</returns>
     private float ByteArrayToSingle(List<byte> data)
     {
-        byte[] tempdata = data.ToArray();
-        return ByteArrayToSingle(tempdata);
+        return ByteArrayToSingle(data.ToArray());
     }
 
     /// <summary>
