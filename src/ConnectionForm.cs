@@ -42,9 +42,9 @@ public class ConnectionForm : Form {
 
         btnFunction[0].Text = lag.get_string(Lag.strList.ConfConn);
         btnFunction[1].Text = lag.get_string(Lag.strList.Cancel);
-        int cy = (lag.get_language() == Lag.langList.Japanese) ? 20 : 80;
+        int comboLeft = (lag.get_language() == Lag.langList.Japanese) ? 20 : 80;
         cmbComport.Size = new Size(100, 25);
-        cmbComport.Location = new Point(cy, 20);
+        cmbComport.Location = new Point(comboLeft, 20);
         Controls.Add(cmbComport);
         EnumComport();
     }
