@@ -65,8 +65,7 @@ public class ConnectionForm : Form {
         // stored port is reselected afterwards only if it is still listed.
         cmbComport.SelectedIndex = -1;
         cmbComport.Items.Clear();
-        var portname = SerialPort.GetPortNames();
-        foreach (string name in portname) {
+        foreach (string name in SerialPort.GetPortNames()) {
             cmbComport.Items.Add(name);
         }
         cmbComport.SelectedItem = BulletinBoard.PortName;
