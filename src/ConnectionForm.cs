@@ -276,14 +276,14 @@ public class ConnectionForm : Form {
         string[] result = new string[ports.Length]; 
 
         for (var i = 0 ; i < ports.Length; i++) {
-            var ll = ports[i].Length ;
-            if (ll >= 4)
+            var length = ports[i].Length ;
+            if (length >= 4)
             {
                 if (ports[i].Substring(0, 3).Equals("COM"))
                 {
-                    var _temp = ports[i].Substring (3, ll - 3);
+                    var digits = ports[i].Substring (3, length - 3);
                     try {
-                        var num = Convert.ToInt32(_temp);
+                        var num = Convert.ToInt32(digits);
                         buf.Add(num, ports[i]);
                     }
                     catch (Exception ex) {
@@ -292,8 +292,8 @@ public class ConnectionForm : Form {
             }
         }
         var cnt = 0;
-        foreach (string _String in buf.Values) {
-            result[cnt] = _String;
+        foreach (string port in buf.Values) {
+            result[cnt] = port;
             cnt += 1; ;
         }
         return result;
