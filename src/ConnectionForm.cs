@@ -42,9 +42,9 @@ public class ConnectionForm : Form {
 
         btnFunction[0].Text = lag.get_string(Lag.strList.ConfConn);
         btnFunction[1].Text = lag.get_string(Lag.strList.Cancel);
-        int cy = (lag.get_language() == Lag.langList.Japanese) ? 20 : 80;
+        int comboLeft = (lag.get_language() == Lag.langList.Japanese) ? 20 : 80;
         cmbComport.Size = new Size(100, 25);
-        cmbComport.Location = new Point(cy, 20);
+        cmbComport.Location = new Point(comboLeft, 20);
         Controls.Add(cmbComport);
         EnumComport();
     }
@@ -65,8 +65,7 @@ public class ConnectionForm : Form {
         // stored port is reselected afterwards only if it is still listed.
         cmbComport.SelectedIndex = -1;
         cmbComport.Items.Clear();
-        var portname = SerialPort.GetPortNames();
-        foreach (string name in portname) {
+        foreach (string name in SerialPort.GetPortNames()) {
             cmbComport.Items.Add(name);
         }
         cmbComport.SelectedItem = BulletinBoard.PortName;
@@ -277,14 +276,14 @@ public class ConnectionForm : Form {
         string[] result = new string[ports.Length]; 
 
         for (var i = 0 ; i < ports.Length; i++) {
-            var ll = ports[i].Length ;
-            if (ll >= 4)
+            var length = ports[i].Length ;
+            if (length >= 4)
             {
                 if (ports[i].Substring(0, 3).Equals("COM"))
                 {
-                    var _temp = ports[i].Substring (3, ll - 3);
+                    var digits = ports[i].Substring (3, length - 3);
                     try {
-                        var num = Convert.ToInt32(_temp);
+                        var num = Convert.ToInt32(digits);
                         buf.Add(num, ports[i]);
                     }
                     catch (Exception ex) {
@@ -293,8 +292,8 @@ public class ConnectionForm : Form {
             }
         }
         var cnt = 0;
-        foreach (string _String in buf.Values) {
-            result[cnt] = _String;
+        foreach (string port in buf.Values) {
+            result[cnt] = port;
             cnt += 1; ;
         }
         return result;
