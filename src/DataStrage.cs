@@ -86,11 +86,8 @@ public class DataStrage {
         // Later batches append rows only.
         if (!System.IO.File.Exists(hd.FileName)) {
             // 日時、
-            // Table C
             strAry += hd.ModelName + BulletinBoard.ModelName + "\r\n";
-            // Table A
             strAry += hd.date;
-            // Table D
             if (BulletinBoard.ShowMV)
             {
                 strAry += hd.itemWithMV;
