@@ -395,22 +395,22 @@ public class DeleteAndExportForm : Form
     private void CheckMemoryCapacity()
     {
         //外部メモリとの空き容量の比較
-        long hoge = 0;
-        // hoge stays 0 when no stick is present or the drive is not ready; in that case any
+        long freeSpace = 0;
+        // freeSpace stays 0 when no stick is present or the drive is not ready; in that case any
         // nonzero selection counts as too large below.
         if (IsUSBmemory())
         {
             DriveInfo di = new DriveInfo(DriveName);
             if (di.IsReady)
             {
-                hoge = di.AvailableFreeSpace;
-                string str2 = "";
+                freeSpace = di.AvailableFreeSpace;
+                string freeSpaceText = "";
                 // Decimal units are used, e.g. 1,500,000,000 bytes shows as "1.50[GB]". A value of
                 // exactly 1,000,000 falls through to the KB branch as "1000.00[KB]".
-                if (hoge >= 1000000000) { str2 = String.Format("{0:0.00}", hoge / 1000000000f) + "[GB]"; }//GByte
-                else if (1000000000 > hoge && hoge > 1000000) { str2 = String.Format("{0:0.00}", hoge / 1000000f) + "[MB]"; }//MByte
-                else { str2 = String.Format("{0:0.00}", hoge / 1000f) + "[KB]"; }//KByte以下は切り捨て
-                lblEmptyCapacity.Text = lag.get_string(Lag.strList.USBVolmEmpty) + str2;
+                if (freeSpace >= 1000000000) { freeSpaceText = String.Format("{0:0.00}", freeSpace / 1000000000f) + "[GB]"; }//GByte
+                else if (1000000000 > freeSpace && freeSpace > 1000000) { freeSpaceText = String.Format("{0:0.00}", freeSpace / 1000000f) + "[MB]"; }//MByte
+                else { freeSpaceText = String.Format("{0:0.00}", freeSpace / 1000f) + "[KB]"; }//KByte以下は切り捨て
+                lblEmptyCapacity.Text = lag.get_string(Lag.strList.USBVolmEmpty) + freeSpaceText;
             }
         }
 
@@ -432,7 +432,7 @@ public class DeleteAndExportForm : Form
         //外部メモリと容量比較
         if (IsUSBmemory() && enumSelect == enumFunctionSelect.Export)
         {
-            if (fileSZ > hoge)
+            if (fileSZ > freeSpace)
             {
                 // This runs on every checkbox change (select-all changes them all), so the box is
                 // shown only when the selection first exceeds the free space and the button goes
@@ -450,44 +450,44 @@ public class DeleteAndExportForm : Form
 
     private void Export()
     {
-        int cnt1 = 0;
-        int cnt2 = 0;
+        int index = 0;
+        int copyCount = 0;
         foreach (Record rd in lstRecord)
         {
             if (rd.Checked)
             {
                 // AllDialogs lets the shell prompt on overwrite; a cancel skips that file, and it is
-                // not counted in cnt2.
+                // not counted in copyCount.
                 try
                 {
                     FileSystem.CopyFile(rd.Info.FullName, DriveName + ":\\" + rd.Info.Name, UIOption.AllDialogs, UICancelOption.ThrowException);
-                    cnt2++;
+                    copyCount++;
                 }
                 catch (OperationCanceledException)
                 {
                 }
                 // The percentage uses the index among all records, not only the checked ones, so
                 // the bar reaches 100 only through the final assignment.
-                pb.Value = Convert.ToInt32(cnt1 * 100f / lstRecord.Count);
+                pb.Value = Convert.ToInt32(index * 100f / lstRecord.Count);
             }
-            cnt1++;
+            index++;
         }
         pb.Value = 100;
-        MessageBoxTimeout.Show(cnt2.ToString() + lag.get_string(Lag.strList.FinishExp), lag.get_string(Lag.strList.Notice), MessageBoxButtons.OK, MessageBoxIcon.Warning, 5000);
+        MessageBoxTimeout.Show(copyCount.ToString() + lag.get_string(Lag.strList.FinishExp), lag.get_string(Lag.strList.Notice), MessageBoxButtons.OK, MessageBoxIcon.Warning, 5000);
     }
     private void Delete()
     {
-        int cnt1 = 0;
-        int cnt2 = 0;
+        int index = 0;
+        int deleteCount = 0;
         foreach (Record rd in lstRecord)
         {
             if (rd.Checked)
             {
                 FileSystem.DeleteFile(rd.Info.FullName, UIOption.OnlyErrorDialogs, RecycleOption.SendToRecycleBin);
-                pb.Value = Convert.ToInt32(cnt1 * 100f / lstRecord.Count);
-                cnt2++;
+                pb.Value = Convert.ToInt32(index * 100f / lstRecord.Count);
+                deleteCount++;
             }
-            cnt1++;
+            index++;
         }
 
         // Deleted files have left the folder, so the list is rebuilt from disk; check states are
@@ -496,6 +496,6 @@ public class DeleteAndExportForm : Form
         EnumRecord();
         pb.Value = 100;
 
-        MessageBoxTimeout.Show(cnt2.ToString() + lag.get_string(Lag.strList.EndDel), lag.get_string(Lag.strList.Notice), MessageBoxButtons.OK, MessageBoxIcon.Warning, 5000);
+        MessageBoxTimeout.Show(deleteCount.ToString() + lag.get_string(Lag.strList.EndDel), lag.get_string(Lag.strList.Notice), MessageBoxButtons.OK, MessageBoxIcon.Warning, 5000);
     }
 }
