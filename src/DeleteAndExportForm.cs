@@ -357,8 +357,7 @@ public class DeleteAndExportForm : Form
     bool IsUSBmemory()
     {
         //DriveInfo.Nameは"C:\\" "D:\\"の形になっている            
-        string[] ss = Directory.GetLogicalDrives();
-        foreach (string s in ss)
+        foreach (string s in Directory.GetLogicalDrives())
         {
             // DriveName holds a single letter, so it is compared against the "X:\" form that
             // GetLogicalDrives returns. While DriveName is empty this never matches.
@@ -381,8 +380,7 @@ public class DeleteAndExportForm : Form
 
     private void SearchRemovableDisk()
     {
-        DriveInfo[] ddd = System.IO.DriveInfo.GetDrives();
-        foreach (DriveInfo drive in ddd)
+        foreach (DriveInfo drive in System.IO.DriveInfo.GetDrives())
         {
             if (drive.DriveType == DriveType.Removable)
             {
