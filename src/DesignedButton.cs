@@ -118,22 +118,22 @@ public class DesignedButton : Button
     {
         base.OnPaint(pevent);
         //文字の大きさを求める
-        bool isEnabled = true;
+        bool tooLarge = true;
         float fSize = 20f;
         SizeF stringSize;
         stringSize = new SizeF();
         FontStyle fs = (lag.get_language() == Lag.langList.Japanese) ? FontStyle.Bold : FontStyle.Bold;
-        string hoge;
+        string caption;
         // This starts at 20pt and shrinks by 0.1pt until the text fits within 90% of both sides; a
         // new Font is created on every step.
-        while (isEnabled)
+        while (tooLarge)
         {
             PaintFont = PaintFont = new Font(Font.FontFamily, fSize, fs);
             // Off state draws OnstrDrawString and On state draws OffstrDrawString, so the caption
             // names the state a press would switch to.
-            hoge = (state == enumButtonState.Off) ? OnstrDrawString : OffstrDrawString;
-            stringSize = pevent.Graphics.MeasureString(hoge, PaintFont);
-            if ((stringSize.Height < Height*0.9) && (stringSize.Width < Width*0.9)) { isEnabled = false; }
+            caption = (state == enumButtonState.Off) ? OnstrDrawString : OffstrDrawString;
+            stringSize = pevent.Graphics.MeasureString(caption, PaintFont);
+            if ((stringSize.Height < Height*0.9) && (stringSize.Width < Width*0.9)) { tooLarge = false; }
             else { PaintFont.Dispose(); }
             fSize = fSize - 0.1f;
         }
@@ -141,21 +141,21 @@ public class DesignedButton : Button
         PointF P = new PointF(Convert.ToSingle((Width - stringSize.Width) / 2f), Convert.ToSingle((Height - stringSize.Height) / 2f));
         // The shadow offset comes from the control's Font size, not the fitted PaintFont, e.g. 9pt
         // gives a 2.7px shift.
-        float hj = Font.Size * 0.3f;
-        PointF P2 = new PointF(P.X + hj, P.Y + hj);
+        float shadowOffset = Font.Size * 0.3f;
+        PointF P2 = new PointF(P.X + shadowOffset, P.Y + shadowOffset);
         Brush c = (lag.get_language() == Lag.langList.Japanese) ? Brushes.White : Brushes.Black; 
         //文字の描画
-        hoge = (state == enumButtonState.Off) ? OnstrDrawString : OffstrDrawString;
+        caption = (state == enumButtonState.Off) ? OnstrDrawString : OffstrDrawString;
         
-        if (isMouseDown) { pevent.Graphics.DrawString(hoge, PaintFont, c, P); }
+        if (isMouseDown) { pevent.Graphics.DrawString(caption, PaintFont, c, P); }
         else
         {
             if (lag.get_language() == Lag.langList.Japanese)
             {
-                if (BackColor == Color.LightSalmon) { pevent.Graphics.DrawString(hoge, PaintFont, Brushes.Red, P2); }
-                else { pevent.Graphics.DrawString(hoge, PaintFont, Brushes.DarkGray, P2); }
+                if (BackColor == Color.LightSalmon) { pevent.Graphics.DrawString(caption, PaintFont, Brushes.Red, P2); }
+                else { pevent.Graphics.DrawString(caption, PaintFont, Brushes.DarkGray, P2); }
             }
-            pevent.Graphics.DrawString(hoge, PaintFont, c, P);
+            pevent.Graphics.DrawString(caption, PaintFont, c, P);
         }
         PaintFont.Dispose();
     }
@@ -225,24 +225,24 @@ public class DesignedButton2 : Button
     {
         base.OnPaint(pevent);
         //文字の大きさを求める
-        bool isEnabled = true;
+        bool tooLarge = true;
         float fSize = 20f;
         SizeF stringSize;
         stringSize = new SizeF();
-        while (isEnabled)
+        while (tooLarge)
         {
             PaintFont = PaintFont = new Font(Font.FontFamily, fSize, FontStyle.Bold);
             stringSize = pevent.Graphics.MeasureString(strDrawString, PaintFont);
             // This shrinks until the text fits the full size, with no 90% margin. If Text is null,
             // MeasureString returns zero and the loop stops at once.
-            if ((stringSize.Height < Height) && (stringSize.Width < Width)) { isEnabled = false; }
+            if ((stringSize.Height < Height) && (stringSize.Width < Width)) { tooLarge = false; }
             else { PaintFont.Dispose(); }
             fSize = fSize - 0.1f;
         }
         //文字の描画位置を求める
         PointF P = new PointF(Convert.ToSingle((Width - stringSize.Width) / 2f), Convert.ToSingle((Height - stringSize.Height) / 2f));
-        float hj = Font.Size * 0.3f;
-        PointF P2 = new PointF(P.X + hj, P.Y + hj);
+        float shadowOffset = Font.Size * 0.3f;
+        PointF P2 = new PointF(P.X + shadowOffset, P.Y + shadowOffset);
         //文字の描画
         if (isMouseDown) { pevent.Graphics.DrawString(strDrawString, PaintFont, Brushes.White, P); }
         else
