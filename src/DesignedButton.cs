@@ -128,7 +128,7 @@ public class DesignedButton : Button
         // new Font is created on every step.
         while (tooLarge)
         {
-            PaintFont = PaintFont = new Font(Font.FontFamily, fSize, fs);
+            PaintFont = new Font(Font.FontFamily, fSize, fs);
             // Off state draws OnstrDrawString and On state draws OffstrDrawString, so the caption
             // names the state a press would switch to.
             caption = (state == enumButtonState.Off) ? OnstrDrawString : OffstrDrawString;
@@ -138,7 +138,7 @@ public class DesignedButton : Button
             fSize = fSize - 0.1f;
         }
         //文字の描画位置を求める
-        PointF P = new PointF(Convert.ToSingle((Width - stringSize.Width) / 2f), Convert.ToSingle((Height - stringSize.Height) / 2f));
+        PointF P = new PointF((Width - stringSize.Width) / 2f, (Height - stringSize.Height) / 2f);
         // The shadow offset comes from the control's Font size, not the fitted PaintFont, e.g. 9pt
         // gives a 2.7px shift.
         float shadowOffset = Font.Size * 0.3f;
@@ -231,7 +231,7 @@ public class DesignedButton2 : Button
         stringSize = new SizeF();
         while (tooLarge)
         {
-            PaintFont = PaintFont = new Font(Font.FontFamily, fSize, FontStyle.Bold);
+            PaintFont = new Font(Font.FontFamily, fSize, FontStyle.Bold);
             stringSize = pevent.Graphics.MeasureString(strDrawString, PaintFont);
             // This shrinks until the text fits the full size, with no 90% margin. If Text is null,
             // MeasureString returns zero and the loop stops at once.
@@ -240,7 +240,7 @@ public class DesignedButton2 : Button
             fSize = fSize - 0.1f;
         }
         //文字の描画位置を求める
-        PointF P = new PointF(Convert.ToSingle((Width - stringSize.Width) / 2f), Convert.ToSingle((Height - stringSize.Height) / 2f));
+        PointF P = new PointF((Width - stringSize.Width) / 2f, (Height - stringSize.Height) / 2f);
         float shadowOffset = Font.Size * 0.3f;
         PointF P2 = new PointF(P.X + shadowOffset, P.Y + shadowOffset);
         //文字の描画
