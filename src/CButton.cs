@@ -90,8 +90,8 @@ public class CButton : Button
             }
         }
 
-        SolidBrush b = new SolidBrush(Color.White);
-        SolidBrush b2 = new SolidBrush(Color.Black);
+        SolidBrush whiteBrush = new SolidBrush(Color.White);
+        SolidBrush blackBrush = new SolidBrush(Color.Black);
         StringFormat sf = new StringFormat();
 
         sf.Alignment = StringAlignment.Center;
@@ -102,7 +102,7 @@ public class CButton : Button
         {
             //ずらして表示する
             e.Graphics.TranslateTransform(ShortLength / 30f, ShortLength / 30f);
-            e.Graphics.DrawString(this.Mark, font, b, this.ClientRectangle, sf);
+            e.Graphics.DrawString(this.Mark, font, whiteBrush, this.ClientRectangle, sf);
             //座標を戻す
             e.Graphics.ResetTransform();
         }
@@ -110,16 +110,16 @@ public class CButton : Button
         {
             //黒文字書いて
             e.Graphics.TranslateTransform(ShortLength / 30f, ShortLength / 30f);
-            e.Graphics.DrawString(this.Mark, font, b2, this.ClientRectangle, sf);
+            e.Graphics.DrawString(this.Mark, font, blackBrush, this.ClientRectangle, sf);
             //座標を戻す
             e.Graphics.ResetTransform();
 
             //白文字書いて
-            e.Graphics.DrawString(this.Mark, font, b, this.ClientRectangle, sf);
+            e.Graphics.DrawString(this.Mark, font, whiteBrush, this.ClientRectangle, sf);
         }
         font.Dispose();
-        b.Dispose();
-        b2.Dispose();
+        whiteBrush.Dispose();
+        blackBrush.Dispose();
         sf.Dispose();
     }
 }
