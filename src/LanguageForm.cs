@@ -4,9 +4,9 @@ using System.Drawing;
 
 class LanguageForm : Form
 {
-    public delegate void IntervalTimeChangeEventHandler(Lag.langList language);
+    public delegate void LanguageChangeEventHandler(Lag.langList language);
     private Lag lag;
-    public event IntervalTimeChangeEventHandler ChangeLanguage;
+    public event LanguageChangeEventHandler ChangeLanguage;
     private ComboBox cmbLanguage = new ComboBox();
     private Button btnClose = new Button();
 

@@ -1319,7 +1319,7 @@ public class MainForm : Form
         if (languageForm == null || languageForm.IsDisposed)
         {
             languageForm = new LanguageForm( lag );
-            languageForm.ChangeLanguage += new LanguageForm.IntervalTimeChangeEventHandler( languageForm_ChangeLanguage );
+            languageForm.ChangeLanguage += new LanguageForm.LanguageChangeEventHandler( languageForm_ChangeLanguage );
         }
 
         languageForm.Show();
