@@ -787,7 +787,7 @@ public class SettingForm : Form
     }
     private void Save()
     {
-        string csvData = "";
+        string fileName = "";
         SaveFileDialog sfd = new SaveFileDialog();
         sfd.FileName = lag.get_string(Lag.strList.NewFile_csv);
         sfd.InitialDirectory = PathName.PrgSettingPath;
@@ -798,9 +798,9 @@ public class SettingForm : Form
         sfd.CheckPathExists = true;
         if (sfd.ShowDialog() == DialogResult.OK)
         {
-            csvData = sfd.FileName;
-            this.Text = lag.get_string(Lag.strList.StepTable_) + Path.GetFileName(csvData);
-            Save(csvData);
+            fileName = sfd.FileName;
+            this.Text = lag.get_string(Lag.strList.StepTable_) + Path.GetFileName(fileName);
+            Save(fileName);
         }
     }
     public void Read(string FileName)
@@ -872,15 +872,15 @@ public class SettingForm : Form
         }
         LastUpDateTime = Convert.ToDateTime(ut);
         char[] kugiri = new char[] { '|' };
-        char[] semicolon = new char[] { ',' };
+        char[] comma = new char[] { ',' };
         int i = 0;
         foreach (string csvline in csvData.Split(kugiri))
         {
             SDG.Rows.Add(1);
             // Fields fill the columns by position: number, duration, setpoint, wait flag.
-            foreach (string number in csvline.Split(semicolon))
+            foreach (string field in csvline.Split(comma))
             {
-                SDG[i, SDG.Rows.Count - 1].Value = number;
+                SDG[i, SDG.Rows.Count - 1].Value = field;
                 if (i == 0)
                 {
                     SDG[i, SDG.Rows.Count - 1].Style.BackColor = Color.FromKnownColor(KnownColor.Control);
