@@ -90,10 +90,8 @@ public struct strStep
                     this.Temp = value;
                     return;
                 default:
-                    string outOfIndex = this.lag.get_string(Lag.strList.OutOfIndex_No);
-                    int num = index;
                     // Same rule as the getter: only 0 to 3 are valid.
-                    throw new IndexOutOfRangeException(outOfIndex + num.ToString());
+                    throw new IndexOutOfRangeException(this.lag.get_string(Lag.strList.OutOfIndex_No) + index.ToString());
             }
         }
     }
