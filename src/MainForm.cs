@@ -113,7 +113,7 @@ public class MainForm : Form
         this.lag = lag;
 
         // Button width and form width follow the UI language: English labels get wider buttons.
-        int Width = lag.get_language() == Lag.langList.Japanese ? 80 : 114;
+        int buttonWidth = lag.get_language() == Lag.langList.Japanese ? 80 : 114;
         int FormWidth = lag.get_language() == Lag.langList.Japanese ? 900 : 960;
 
         // The SV entry starts limited to -40.0 to 99.9; ComStart later replaces these limits with
@@ -193,14 +193,14 @@ public class MainForm : Form
         fileMenuItem.DropDownItems.Add( new ToolStripSeparator() );
 
         // ->終了
-        ToolStripMenuItem psqlMenuItem = new ToolStripMenuItem();
-        psqlMenuItem.Text = lag.get_string( Lag.strList.End_X );
-        psqlMenuItem.ShortcutKeys = Keys.X | Keys.Control;
-        psqlMenuItem.ShowShortcutKeys = true;
-        psqlMenuItem.Click += new EventHandler( endMenuItem_Click );
-        psqlMenuItem.MouseEnter += new EventHandler( endMenuItem_MouseEnter );
+        ToolStripMenuItem endMenuItem = new ToolStripMenuItem();
+        endMenuItem.Text = lag.get_string( Lag.strList.End_X );
+        endMenuItem.ShortcutKeys = Keys.X | Keys.Control;
+        endMenuItem.ShowShortcutKeys = true;
+        endMenuItem.Click += new EventHandler( endMenuItem_Click );
+        endMenuItem.MouseEnter += new EventHandler( endMenuItem_MouseEnter );
 
-        fileMenuItem.DropDownItems.Add( psqlMenuItem );
+        fileMenuItem.DropDownItems.Add( endMenuItem );
 
         this.Controls.Add( menuStrip1 );
         this.MainMenuStrip = menuStrip1;
@@ -365,7 +365,7 @@ public class MainForm : Form
 
         for (int i = 0; i < btnFunction.Length; i++)
         {
-            btnFunction[i].Size = new Size(Width,30);
+            btnFunction[i].Size = new Size(buttonWidth,30);
             btnFunction[i].Location = new Point( GP.Right + 3 + ( 3 + btnFunction[i].Width ) * i, gb.Bottom + 135 );
             btnFunction[i].Click += new EventHandler(btnFunction_Click);
             btnFunction[i].MouseEnter += new EventHandler( btnFunction_MouseEnter );
@@ -379,7 +379,7 @@ public class MainForm : Form
 
         // Automatic set scale button
         btnFit = new MojiButton(lag, lag.get_string(Lag.strList.AutoScale));
-        btnFit.Size = new Size(Width, 30);
+        btnFit.Size = new Size(buttonWidth, 30);
         btnFit.Location = new Point( btnFunction[0].Left, btnFunction[0].Bottom + 5 );
         btnFit.Click += new EventHandler( btnFit_Click);
         btnFit.MouseEnter += new EventHandler( btnFit_MouseEnter);
@@ -387,7 +387,7 @@ public class MainForm : Form
 
         // Alarm History button
         btnAlarm = new MojiButton(lag, lag.get_string(Lag.strList.AlarmHis));
-        btnAlarm.Size = new Size( Width, 30 );
+        btnAlarm.Size = new Size( buttonWidth, 30 );
         btnAlarm.Location = new Point( btnFunction[1].Left, btnFunction[0].Bottom + 5 );
         btnAlarm.Click += new EventHandler( btnAlarm_Click);
         btnAlarm.MouseEnter += new EventHandler( btnAlarm_MouseEnter);
