@@ -1507,39 +1507,39 @@ public class MainForm : Form
         Graphics g1,g2;
         g1 = ctrl.CreateGraphics();
         // The bitmap matches the client area only, so the title bar and borders are not captured.
-        Bitmap a = new Bitmap(ctrl.ClientRectangle.Width, ctrl.ClientRectangle.Height, g1);
+        Bitmap bitmap = new Bitmap(ctrl.ClientRectangle.Width, ctrl.ClientRectangle.Height, g1);
 
-        g2 = Graphics.FromImage(a);
-        IntPtr SourceHWND, DestinationHWND;
+        g2 = Graphics.FromImage(bitmap);
+        IntPtr SourceHDC, DestinationHDC;
 
         // コントロールのハンドルを取る
-        SourceHWND = g1.GetHdc();
+        SourceHDC = g1.GetHdc();
 
         // 作成するビットマップにコントロールをコピー
-        DestinationHWND = g2.GetHdc();
+        DestinationHDC = g2.GetHdc();
 
         // 実際のコピーの部分はここから
-        BitBlt(DestinationHWND, 0, 0, a.Width, a.Height, SourceHWND, 0, 0, SRCCOPY);
+        BitBlt(DestinationHDC, 0, 0, bitmap.Width, bitmap.Height, SourceHDC, 0, 0, SRCCOPY);
 
-        g1.ReleaseHdc(SourceHWND);
+        g1.ReleaseHdc(SourceHDC);
         // Both device context handles must be released before the bitmap is used or saved.
-        g2.ReleaseHdc(DestinationHWND);  //Save();利用の前に行う
+        g2.ReleaseHdc(DestinationHDC);  //Save();利用の前に行う
 
         g2.Dispose();
         g1.Dispose();
 
-        return a;
+        return bitmap;
     }
 
     public static Bitmap CaptureActiveWindow()
     {
-        IntPtr WindowHWND, SourceHWND, DestinationHWND; // windows handle
+        IntPtr WindowHWND, SourceHDC, DestinationHDC; // windows handle
 
         // 取得したいウィンドウのハンドルを取る
         WindowHWND = GetForegroundWindow();
 
         // ウィンドウのデバイスコンテキストを取る
-        SourceHWND = GetWindowDC(WindowHWND);
+        SourceHDC = GetWindowDC(WindowHWND);
 
         // ウィンドウのサイズをえる
         RECT rect = new RECT();
@@ -1551,19 +1551,19 @@ public class MainForm : Form
         Graphics CL = Graphics.FromImage(CaptureBitmap);
 
         // ビットマップの先のグラフィックスのオブジェクトよりハンドルを取る
-        DestinationHWND = CL.GetHdc();
+        DestinationHDC = CL.GetHdc();
         BitBlt(
-            DestinationHWND,
+            DestinationHDC,
             0, 0,
             CaptureBitmap.Width,
             CaptureBitmap.Height,
-            SourceHWND, 0, 0,
+            SourceHDC, 0, 0,
             SRCCOPY);
 
         // GCへの返却処理
-        CL.ReleaseHdc(DestinationHWND);
+        CL.ReleaseHdc(DestinationHDC);
         CL.Dispose();
-        ReleaseDC(WindowHWND, SourceHWND);
+        ReleaseDC(WindowHWND, SourceHDC);
 
         return CaptureBitmap;
 
