@@ -1112,8 +1112,7 @@ public class MainForm : Form
             {
                 n = lag.get_string(from_lag, Lag.strList.Alarm);
                 x = buf.IndexOf(n);
-                int x2 = x + n.Length;
-                buf = buf.Remove(0, x2);
+                buf = buf.Remove(0, x + n.Length);
             }
 
             // Lines become '|'-separated. The last character is removed so the final line break
