@@ -848,13 +848,13 @@ public class GraphPanel : System.Windows.Forms.Panel
             var lstPointMV = new List<PointF>();
             lock (MainForm.lockObject)
             {
-                foreach (var tm in lstData.Keys)
+                foreach (var time in lstData.Keys)
                 {
-                    if (tm < startTime)
+                    if (time < startTime)
                     {
                         continue;
                     }
-                    if (tm > endTime)
+                    if (time > endTime)
                     {
                         continue;
                     }
@@ -862,7 +862,7 @@ public class GraphPanel : System.Windows.Forms.Panel
                     // A sample with SV of 4999 or more ends the current run. What was gathered is
                     // drawn and a new run begins, so the lines are not joined across it. The
                     // marker itself is never a point, even when no run has been gathered yet.
-                    if (lstData[tm].SV >= 4999.0f)
+                    if (lstData[time].SV >= 4999.0f)
                     {
                         DrawLinesByPointF(lstPointSV, lstPointPV, lstPointMV, e);
                         lstPointSV.Clear();
@@ -871,14 +871,14 @@ public class GraphPanel : System.Windows.Forms.Panel
                         continue;
                     }
 
-                    TimeSpan span = tm - startTime;
+                    TimeSpan span = time - startTime;
                     // Maps time to pixels, with 600 px over 12 divisions. Example: with a
                     // 300-second division, a sample 900 s after startTime lands at x = 900 × 600 /
                     // 3600 = 150.
                     float X = Convert.ToSingle(span.TotalSeconds * (600d / (12d * (int)timeScale)));
-                    double dspSV = lstData[tm].SV - StartTemp;
-                    double dspPV = lstData[tm].PV - StartTemp;
-                    double dspMV = lstData[tm].MV - StartTemp;
+                    double dspSV = lstData[time].SV - StartTemp;
+                    double dspPV = lstData[time].PV - StartTemp;
+                    double dspMV = lstData[time].MV - StartTemp;
                     // Maps a value to 500 px over 10 divisions, counted up from the bottom.
                     // Example: startTemp 0, tempScale 20 and value 50 give 50 × 500 / 200 = 125,
                     // drawn at y = 375. MV uses the same scale, so it is placed as if it were
@@ -910,18 +910,18 @@ public class GraphPanel : System.Windows.Forms.Panel
             var lstPointSV = new List<PointF>();
             var lstPointPV = new List<PointF>();
             var lstPointMV = new List<PointF>();
-            foreach (var tm in lstDataOld.Keys)
+            foreach (var time in lstDataOld.Keys)
             {
-                if (tm < startTime)
+                if (time < startTime)
                 {
                     continue;
                 }
-                if (tm > endTime)
+                if (time > endTime)
                 {
                     continue;
                 }
 
-                if (lstDataOld[tm].SV >= 4999.0f)
+                if (lstDataOld[time].SV >= 4999.0f)
                 {
                     DrawLinesByPointF(lstPointSV, lstPointPV, lstPointMV, e);
                     lstPointSV.Clear();
@@ -930,11 +930,11 @@ public class GraphPanel : System.Windows.Forms.Panel
                     continue;
                 }
 
-                TimeSpan span = tm - startTime;
+                TimeSpan span = time - startTime;
                 float X = Convert.ToSingle(span.TotalSeconds * (600d / (12d * (int)timeScale)));
-                double dspSV = lstDataOld[tm].SV - StartTemp;
-                double dspPV = lstDataOld[tm].PV - StartTemp;
-                double dspMV = lstDataOld[tm].MV - StartTemp;
+                double dspSV = lstDataOld[time].SV - StartTemp;
+                double dspPV = lstDataOld[time].PV - StartTemp;
+                double dspMV = lstDataOld[time].MV - StartTemp;
                 double SV2CmPos = (dspSV * 500d) / ((int)tempScale * 10d);
                 double PV2CmPos = (dspPV * 500d) / ((int)tempScale * 10d);
                 double MV2CmPos = (dspMV * 500d) / ((int)tempScale * 10d);
