@@ -45,8 +45,8 @@ public class GraphPanel : System.Windows.Forms.Panel
     private ScrollMode scrollMode;
     private bool isShown;
     private ToolTip tp = new ToolTip();
-    private string toolStripStr = "";
-    private string oldtoolStripStr = "";
+    private string toolTipStr = "";
+    private string oldtoolTipStr = "";
     #endregion 変数
 
     bool isMouseDown = false;
@@ -1264,22 +1264,22 @@ public class GraphPanel : System.Windows.Forms.Panel
                 {
                     if (lstData[spot].SV < 500)
                     {
-                        toolStripStr = "Time:" + lstData.Keys[index].ToString() + "\r\n";
-                        toolStripStr += "SV:" + lstData[spot].SV.ToString() + "[℃]\r\n";
-                        toolStripStr += "PV:" + lstData[spot].PV.ToString() + "[℃]\r\n";
+                        toolTipStr = "Time:" + lstData.Keys[index].ToString() + "\r\n";
+                        toolTipStr += "SV:" + lstData[spot].SV.ToString() + "[℃]\r\n";
+                        toolTipStr += "PV:" + lstData[spot].PV.ToString() + "[℃]\r\n";
 
                         // Green Line
                         if (BulletinBoard.ShowMV == true)
                         {
-                            toolStripStr += "MV:" + lstData[spot].MV.ToString() + "[%]\r\n";
+                            toolTipStr += "MV:" + lstData[spot].MV.ToString() + "[%]\r\n";
                         }
 
                         // The tooltip is set again only when its text changes.
-                        if (oldtoolStripStr != toolStripStr)
+                        if (oldtoolTipStr != toolTipStr)
                         {
-                            this.tp.SetToolTip(this.PB, toolStripStr);
+                            this.tp.SetToolTip(this.PB, toolTipStr);
                         }
-                        oldtoolStripStr = toolStripStr;
+                        oldtoolTipStr = toolTipStr;
                     }
                 }
             }
@@ -1308,21 +1308,21 @@ public class GraphPanel : System.Windows.Forms.Panel
                 {
                     if (lstDataOld[spot].SV < 500)
                     {
-                        toolStripStr = "Time:" + lstDataOld.Keys[index].ToString() + "\r\n";
-                        toolStripStr += "SV:" + lstDataOld[spot].SV.ToString() + "[℃]\r\n";
-                        toolStripStr += "PV:" + lstDataOld[spot].PV.ToString() + "[℃]\r\n";
+                        toolTipStr = "Time:" + lstDataOld.Keys[index].ToString() + "\r\n";
+                        toolTipStr += "SV:" + lstDataOld[spot].SV.ToString() + "[℃]\r\n";
+                        toolTipStr += "PV:" + lstDataOld[spot].PV.ToString() + "[℃]\r\n";
 
                         // Green Line
                         if (BulletinBoard.ShowMV == true)
                         {
-                            toolStripStr += "MV:" + lstDataOld[spot].MV.ToString() + "[%]\r\n";
+                            toolTipStr += "MV:" + lstDataOld[spot].MV.ToString() + "[%]\r\n";
                         }
 
-                        if (oldtoolStripStr != toolStripStr)
+                        if (oldtoolTipStr != toolTipStr)
                         {
-                            this.tp.SetToolTip(this.PB, toolStripStr);
+                            this.tp.SetToolTip(this.PB, toolTipStr);
                         }
-                        oldtoolStripStr = toolStripStr;
+                        oldtoolTipStr = toolTipStr;
                     }
                 }
             }
