@@ -1003,10 +1003,7 @@ public class Lag
 	{
 		// Only 0 selects Japanese. Any other number, including negative values or 5, selects
 		// English, so the stored value is always one of the two valid columns.
-		langList I;
-
-		I = (num == 0) ? langList.Japanese : langList.English;
-		Language = I;
+		Language = (num == 0) ? langList.Japanese : langList.English;
 	}
 
 	//言語取得num
