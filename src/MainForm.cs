@@ -113,7 +113,7 @@ public class MainForm : Form
         this.lag = lag;
 
         // Button width and form width follow the UI language: English labels get wider buttons.
-        int Width = lag.get_language() == Lag.langList.Japanese ? 80 : 114;
+        int buttonWidth = lag.get_language() == Lag.langList.Japanese ? 80 : 114;
         int FormWidth = lag.get_language() == Lag.langList.Japanese ? 900 : 960;
 
         // The SV entry starts limited to -40.0 to 99.9; ComStart later replaces these limits with
@@ -193,14 +193,14 @@ public class MainForm : Form
         fileMenuItem.DropDownItems.Add( new ToolStripSeparator() );
 
         // ->終了
-        ToolStripMenuItem psqlMenuItem = new ToolStripMenuItem();
-        psqlMenuItem.Text = lag.get_string( Lag.strList.End_X );
-        psqlMenuItem.ShortcutKeys = Keys.X | Keys.Control;
-        psqlMenuItem.ShowShortcutKeys = true;
-        psqlMenuItem.Click += new EventHandler( endMenuItem_Click );
-        psqlMenuItem.MouseEnter += new EventHandler( endMenuItem_MouseEnter );
+        ToolStripMenuItem endMenuItem = new ToolStripMenuItem();
+        endMenuItem.Text = lag.get_string( Lag.strList.End_X );
+        endMenuItem.ShortcutKeys = Keys.X | Keys.Control;
+        endMenuItem.ShowShortcutKeys = true;
+        endMenuItem.Click += new EventHandler( endMenuItem_Click );
+        endMenuItem.MouseEnter += new EventHandler( endMenuItem_MouseEnter );
 
-        fileMenuItem.DropDownItems.Add( psqlMenuItem );
+        fileMenuItem.DropDownItems.Add( endMenuItem );
 
         this.Controls.Add( menuStrip1 );
         this.MainMenuStrip = menuStrip1;
@@ -365,7 +365,7 @@ public class MainForm : Form
 
         for (int i = 0; i < btnFunction.Length; i++)
         {
-            btnFunction[i].Size = new Size(Width,30);
+            btnFunction[i].Size = new Size(buttonWidth,30);
             btnFunction[i].Location = new Point( GP.Right + 3 + ( 3 + btnFunction[i].Width ) * i, gb.Bottom + 135 );
             btnFunction[i].Click += new EventHandler(btnFunction_Click);
             btnFunction[i].MouseEnter += new EventHandler( btnFunction_MouseEnter );
@@ -379,7 +379,7 @@ public class MainForm : Form
 
         // Automatic set scale button
         btnFit = new MojiButton(lag, lag.get_string(Lag.strList.AutoScale));
-        btnFit.Size = new Size(Width, 30);
+        btnFit.Size = new Size(buttonWidth, 30);
         btnFit.Location = new Point( btnFunction[0].Left, btnFunction[0].Bottom + 5 );
         btnFit.Click += new EventHandler( btnFit_Click);
         btnFit.MouseEnter += new EventHandler( btnFit_MouseEnter);
@@ -387,7 +387,7 @@ public class MainForm : Form
 
         // Alarm History button
         btnAlarm = new MojiButton(lag, lag.get_string(Lag.strList.AlarmHis));
-        btnAlarm.Size = new Size( Width, 30 );
+        btnAlarm.Size = new Size( buttonWidth, 30 );
         btnAlarm.Location = new Point( btnFunction[1].Left, btnFunction[0].Bottom + 5 );
         btnAlarm.Click += new EventHandler( btnAlarm_Click);
         btnAlarm.MouseEnter += new EventHandler( btnAlarm_MouseEnter);
@@ -1112,8 +1112,7 @@ public class MainForm : Form
             {
                 n = lag.get_string(from_lag, Lag.strList.Alarm);
                 x = buf.IndexOf(n);
-                int x2 = x + n.Length;
-                buf = buf.Remove(0, x2);
+                buf = buf.Remove(0, x + n.Length);
             }
 
             // Lines become '|'-separated. The last character is removed so the final line break
@@ -1507,39 +1506,39 @@ public class MainForm : Form
         Graphics g1,g2;
         g1 = ctrl.CreateGraphics();
         // The bitmap matches the client area only, so the title bar and borders are not captured.
-        Bitmap a = new Bitmap(ctrl.ClientRectangle.Width, ctrl.ClientRectangle.Height, g1);
+        Bitmap bitmap = new Bitmap(ctrl.ClientRectangle.Width, ctrl.ClientRectangle.Height, g1);
 
-        g2 = Graphics.FromImage(a);
-        IntPtr SourceHWND, DestinationHWND;
+        g2 = Graphics.FromImage(bitmap);
+        IntPtr SourceHDC, DestinationHDC;
 
         // コントロールのハンドルを取る
-        SourceHWND = g1.GetHdc();
+        SourceHDC = g1.GetHdc();
 
         // 作成するビットマップにコントロールをコピー
-        DestinationHWND = g2.GetHdc();
+        DestinationHDC = g2.GetHdc();
 
         // 実際のコピーの部分はここから
-        BitBlt(DestinationHWND, 0, 0, a.Width, a.Height, SourceHWND, 0, 0, SRCCOPY);
+        BitBlt(DestinationHDC, 0, 0, bitmap.Width, bitmap.Height, SourceHDC, 0, 0, SRCCOPY);
 
-        g1.ReleaseHdc(SourceHWND);
+        g1.ReleaseHdc(SourceHDC);
         // Both device context handles must be released before the bitmap is used or saved.
-        g2.ReleaseHdc(DestinationHWND);  //Save();利用の前に行う
+        g2.ReleaseHdc(DestinationHDC);  //Save();利用の前に行う
 
         g2.Dispose();
         g1.Dispose();
 
-        return a;
+        return bitmap;
     }
 
     public static Bitmap CaptureActiveWindow()
     {
-        IntPtr WindowHWND, SourceHWND, DestinationHWND; // windows handle
+        IntPtr WindowHWND, SourceHDC, DestinationHDC; // windows handle
 
         // 取得したいウィンドウのハンドルを取る
         WindowHWND = GetForegroundWindow();
 
         // ウィンドウのデバイスコンテキストを取る
-        SourceHWND = GetWindowDC(WindowHWND);
+        SourceHDC = GetWindowDC(WindowHWND);
 
         // ウィンドウのサイズをえる
         RECT rect = new RECT();
@@ -1551,19 +1550,19 @@ public class MainForm : Form
         Graphics CL = Graphics.FromImage(CaptureBitmap);
 
         // ビットマップの先のグラフィックスのオブジェクトよりハンドルを取る
-        DestinationHWND = CL.GetHdc();
+        DestinationHDC = CL.GetHdc();
         BitBlt(
-            DestinationHWND,
+            DestinationHDC,
             0, 0,
             CaptureBitmap.Width,
             CaptureBitmap.Height,
-            SourceHWND, 0, 0,
+            SourceHDC, 0, 0,
             SRCCOPY);
 
         // GCへの返却処理
-        CL.ReleaseHdc(DestinationHWND);
+        CL.ReleaseHdc(DestinationHDC);
         CL.Dispose();
-        ReleaseDC(WindowHWND, SourceHWND);
+        ReleaseDC(WindowHWND, SourceHDC);
 
         return CaptureBitmap;
 
