@@ -100,7 +100,7 @@ namespace EPMon
                 Dequeue();
 
                 TimeSpan diffTime = NowData.Time - OldData.Time;
-                TimeSpan diffTime2 = OldData.Time - startTime;
+                TimeSpan sinceStart = OldData.Time - startTime;
 
                 // Keeps the steepest slope seen so far; a window that rises less than the stored r
                 // leaves r, l and deltaT unchanged. The window spans maxCnt - 1 samples, since
@@ -116,7 +116,7 @@ namespace EPMon
                     // Dead time: elapsed time from StartTime to the older sample, scaled by how
                     // far that sample had risen relative to the newer one. If startTemp equals
                     // NowData.PV the divisor is zero and the float result becomes infinity or NaN.
-                    l = diffTime2.TotalMilliseconds
+                    l = sinceStart.TotalMilliseconds
                         * ((OldData.PV - startTemp) / (NowData.PV - startTemp)); //jŽÔ‚©‚ç~‚Í®Ô
                     l = Convert.ToSingle(l * 100 / 120);
                 }
