@@ -157,9 +157,8 @@ public class AutoTunningForm : Form
         cmbCoolStrength.SelectedIndex = 0;
         this.Controls.Add(cmbCoolStrength);
 
-        TimerCallback tcb = this.AsyncScan;
         // The timer is created stopped. The Start button begins 1 s sampling.
-        timer1= new System.Threading.Timer(tcb,null,Timeout.Infinite,Timeout.Infinite);
+        timer1= new System.Threading.Timer(AsyncScan,null,Timeout.Infinite,Timeout.Infinite);
     }
 
     private void btnfunction_Click(object sender, EventArgs e)
@@ -633,15 +632,14 @@ public class TestModule : GroupBox
             lblData[i].Size = new Size(140, 20);
             lblData[i].Font = new Font("ＭＳ Ｐ ゴシック", 8, FontStyle.Regular);
             int w= i % 3;
-            int h = Convert.ToInt32(i/3);
+            int h = i/3;
             // 14 labels fill three columns, row = i/3. The progress bar at (292, 103) takes the
             // free slot in row 4, column 2: 2 + 2×145 and 15 + 4×22.
             lblData[i].Location = new Point(2 + w * (lblData[i].Width + 5), 15 + h * (lblData[i].Height + 2));
             this.Controls.Add(lblData[i]);
         }
 
-        TimerCallback tcb = this.AsyncScan;
-        timer1 = new System.Threading.Timer(tcb, null, Timeout.Infinite, Timeout.Infinite);
+        timer1 = new System.Threading.Timer(AsyncScan, null, Timeout.Infinite, Timeout.Infinite);
 
         pb.Size = new Size(140, 20);
         pb.Location = new Point(292, 103);

@@ -71,10 +71,9 @@ public class PeripheralOperation : Form
         // Outputs are forced to off and weak compression on open, so the hardware matches the
         // buttons, which all start in the Control colour meaning off.
         this.AllStop();
-        TimerCallback callBack = new TimerCallback(AsyncScan);
         // First sample after 5 seconds, then one per second on a thread-pool thread, not the UI
         // thread.
-        this.timer1 = new System.Threading.Timer(callBack, null, 5000, 1000);
+        this.timer1 = new System.Threading.Timer(AsyncScan, null, 5000, 1000);
     }
 
     protected override void OnHandleDestroyed(EventArgs e)
