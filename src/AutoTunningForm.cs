@@ -12,7 +12,7 @@ using EPMon;
 public class AutoTunningForm : Form
 {
     Lag lag;
-    private TestModule[] test = new TestModule[3];
+    private TestModule[] test = new TestModule[MaxRepeatCnt];
     private Button[]  btnfunction = new Button[4];
     private Label[] lblItem = new Label[5];
     private Label lblUnit = new Label();
@@ -410,9 +410,9 @@ public class AutoTunningForm : Form
 
             saveData.Append(tm.R.ToString() + ",");
         }
-        // The literal 3 assumes exactly three modules. Example: R of 0.10, 0.12 and 0.14 gives an
+        // MaxRepeatCnt is the number of modules. Example: R of 0.10, 0.12 and 0.14 gives an
         // average of 0.12.
-        saveData.Append(Convert.ToString(total / 3) + "\r\n");
+        saveData.Append(Convert.ToString(total / MaxRepeatCnt) + "\r\n");
 
         total = 0;
         foreach (TestModule tm in test)
@@ -425,7 +425,7 @@ public class AutoTunningForm : Form
 
             saveData.Append(tm.L.ToString() + ",");
         }
-        saveData.Append(Convert.ToString(total / 3) + "\r\n");
+        saveData.Append(Convert.ToString(total / MaxRepeatCnt) + "\r\n");
 
         total = 0;
         foreach (TestModule tm in test)
@@ -439,7 +439,7 @@ public class AutoTunningForm : Form
 
             saveData.Append(tm.L_.ToString() + ",");
         }
-        saveData.Append(Convert.ToString(total / 3) + "\r\n");
+        saveData.Append(Convert.ToString(total / MaxRepeatCnt) + "\r\n");
 
         total = 0;
         foreach (TestModule tm in test)
@@ -452,7 +452,7 @@ public class AutoTunningForm : Form
 
             saveData.Append(tm.P.ToString() + ",");
         }
-        saveData.Append(Convert.ToString(total / 3) + "\r\n");
+        saveData.Append(Convert.ToString(total / MaxRepeatCnt) + "\r\n");
 
         total = 0;
         foreach (TestModule tm in test)
@@ -465,7 +465,7 @@ public class AutoTunningForm : Form
 
             saveData.Append(tm.I.ToString() + ",");
         }
-        saveData.Append(Convert.ToString(total / 3) + "\r\n");
+        saveData.Append(Convert.ToString(total / MaxRepeatCnt) + "\r\n");
 
         total = 0;
         foreach (TestModule tm in test)
@@ -478,7 +478,7 @@ public class AutoTunningForm : Form
 
             saveData.Append(tm.D.ToString() + ",");
         }
-        saveData.Append(Convert.ToString(total / 3) + "\r\n");
+        saveData.Append(Convert.ToString(total / MaxRepeatCnt) + "\r\n");
 
         total = 0;
         foreach (TestModule tm in test)
@@ -491,7 +491,7 @@ public class AutoTunningForm : Form
 
             saveData.Append(tm.P_.ToString() + ",");
         }
-        saveData.Append(Convert.ToString(total / 3) + "\r\n");
+        saveData.Append(Convert.ToString(total / MaxRepeatCnt) + "\r\n");
 
         total = 0;
         foreach (TestModule tm in test)
@@ -504,7 +504,7 @@ public class AutoTunningForm : Form
 
             saveData.Append(tm.I_.ToString() + ",");
         }
-        saveData.Append(Convert.ToString(total / 3) + "\r\n");
+        saveData.Append(Convert.ToString(total / MaxRepeatCnt) + "\r\n");
 
         total = 0;
         foreach (TestModule tm in test)
@@ -517,7 +517,7 @@ public class AutoTunningForm : Form
 
             saveData.Append(tm.D_.ToString() + ",");
         }
-        saveData.Append(Convert.ToString(total / 3) + "\r\n");
+        saveData.Append(Convert.ToString(total / MaxRepeatCnt) + "\r\n");
 
 
 
