@@ -104,7 +104,7 @@ namespace EPMon
                                                                 FileShare.ReadWrite
                                           ), Encoding.GetEncoding(lag.get_string(Lag.strList.Encode)));
 
-                    data = st.ReadToEnd().ToString();
+                    data = st.ReadToEnd();
                 }
                 catch
                 {
