@@ -12,7 +12,7 @@ using EPMon;
 public class AutoTunningForm : Form
 {
     Lag lag;
-    private TestModule[] test = new TestModule[3];
+    private TestModule[] test = new TestModule[MaxRepeatCnt];
     private Button[]  btnfunction = new Button[4];
     private Label[] lblItem = new Label[5];
     private Label lblUnit = new Label();
@@ -157,9 +157,8 @@ public class AutoTunningForm : Form
         cmbCoolStrength.SelectedIndex = 0;
         this.Controls.Add(cmbCoolStrength);
 
-        TimerCallback tcb = this.AsyncScan;
         // The timer is created stopped. The Start button begins 1 s sampling.
-        timer1= new System.Threading.Timer(tcb,null,Timeout.Infinite,Timeout.Infinite);
+        timer1= new System.Threading.Timer(AsyncScan,null,Timeout.Infinite,Timeout.Infinite);
     }
 
     private void btnfunction_Click(object sender, EventArgs e)
@@ -411,9 +410,9 @@ public class AutoTunningForm : Form
 
             saveData.Append(tm.R.ToString() + ",");
         }
-        // The literal 3 assumes exactly three modules. Example: R of 0.10, 0.12 and 0.14 gives an
+        // MaxRepeatCnt is the number of modules. Example: R of 0.10, 0.12 and 0.14 gives an
         // average of 0.12.
-        saveData.Append(Convert.ToString(total / 3) + "\r\n");
+        saveData.Append(Convert.ToString(total / MaxRepeatCnt) + "\r\n");
 
         total = 0;
         foreach (TestModule tm in test)
@@ -426,7 +425,7 @@ public class AutoTunningForm : Form
 
             saveData.Append(tm.L.ToString() + ",");
         }
-        saveData.Append(Convert.ToString(total / 3) + "\r\n");
+        saveData.Append(Convert.ToString(total / MaxRepeatCnt) + "\r\n");
 
         total = 0;
         foreach (TestModule tm in test)
@@ -440,7 +439,7 @@ public class AutoTunningForm : Form
 
             saveData.Append(tm.L_.ToString() + ",");
         }
-        saveData.Append(Convert.ToString(total / 3) + "\r\n");
+        saveData.Append(Convert.ToString(total / MaxRepeatCnt) + "\r\n");
 
         total = 0;
         foreach (TestModule tm in test)
@@ -453,7 +452,7 @@ public class AutoTunningForm : Form
 
             saveData.Append(tm.P.ToString() + ",");
         }
-        saveData.Append(Convert.ToString(total / 3) + "\r\n");
+        saveData.Append(Convert.ToString(total / MaxRepeatCnt) + "\r\n");
 
         total = 0;
         foreach (TestModule tm in test)
@@ -466,7 +465,7 @@ public class AutoTunningForm : Form
 
             saveData.Append(tm.I.ToString() + ",");
         }
-        saveData.Append(Convert.ToString(total / 3) + "\r\n");
+        saveData.Append(Convert.ToString(total / MaxRepeatCnt) + "\r\n");
 
         total = 0;
         foreach (TestModule tm in test)
@@ -479,7 +478,7 @@ public class AutoTunningForm : Form
 
             saveData.Append(tm.D.ToString() + ",");
         }
-        saveData.Append(Convert.ToString(total / 3) + "\r\n");
+        saveData.Append(Convert.ToString(total / MaxRepeatCnt) + "\r\n");
 
         total = 0;
         foreach (TestModule tm in test)
@@ -492,7 +491,7 @@ public class AutoTunningForm : Form
 
             saveData.Append(tm.P_.ToString() + ",");
         }
-        saveData.Append(Convert.ToString(total / 3) + "\r\n");
+        saveData.Append(Convert.ToString(total / MaxRepeatCnt) + "\r\n");
 
         total = 0;
         foreach (TestModule tm in test)
@@ -505,7 +504,7 @@ public class AutoTunningForm : Form
 
             saveData.Append(tm.I_.ToString() + ",");
         }
-        saveData.Append(Convert.ToString(total / 3) + "\r\n");
+        saveData.Append(Convert.ToString(total / MaxRepeatCnt) + "\r\n");
 
         total = 0;
         foreach (TestModule tm in test)
@@ -518,7 +517,7 @@ public class AutoTunningForm : Form
 
             saveData.Append(tm.D_.ToString() + ",");
         }
-        saveData.Append(Convert.ToString(total / 3) + "\r\n");
+        saveData.Append(Convert.ToString(total / MaxRepeatCnt) + "\r\n");
 
 
 
@@ -633,15 +632,14 @@ public class TestModule : GroupBox
             lblData[i].Size = new Size(140, 20);
             lblData[i].Font = new Font("ＭＳ Ｐ ゴシック", 8, FontStyle.Regular);
             int w= i % 3;
-            int h = Convert.ToInt32(i/3);
+            int h = i/3;
             // 14 labels fill three columns, row = i/3. The progress bar at (292, 103) takes the
             // free slot in row 4, column 2: 2 + 2×145 and 15 + 4×22.
             lblData[i].Location = new Point(2 + w * (lblData[i].Width + 5), 15 + h * (lblData[i].Height + 2));
             this.Controls.Add(lblData[i]);
         }
 
-        TimerCallback tcb = this.AsyncScan;
-        timer1 = new System.Threading.Timer(tcb, null, Timeout.Infinite, Timeout.Infinite);
+        timer1 = new System.Threading.Timer(AsyncScan, null, Timeout.Infinite, Timeout.Infinite);
 
         pb.Size = new Size(140, 20);
         pb.Location = new Point(292, 103);
