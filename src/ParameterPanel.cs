@@ -1063,7 +1063,7 @@ public class ParameterPanel : Panel
             if (cbBox == null)
             {
                 float result;
-                string text;
+                string scaledText;
                 // Decimal input is scaled to an integer by the number of decimal digits (NODD).
                 // For example, with NODD 1, "25.3" becomes 253, which formats as "0253" and yields
                 // the bytes '0', '2', '5', '3'.
@@ -1083,45 +1083,45 @@ public class ParameterPanel : Panel
                         result = Convert.ToSingle(textBox.Text) * 1000f;
                     }
 
-                    text = "";
+                    scaledText = "";
                     // Negative values use one fewer digit so the minus sign fits within four
                     // characters. For example, -5.0 scaled by 10 becomes -50, which formats as
                     // "-050".
-                    text = !(result < 0f) ? $"{result:0000}" : $"{result:000}";
-                    byte[] array = new byte[4];
+                    scaledText = !(result < 0f) ? $"{result:0000}" : $"{result:000}";
+                    byte[] scaledBytes = new byte[4];
                     // Only the first four characters are sent, so the value must format to at
                     // least four characters.
-                    for (int i = 0; i < array.Length; i++)
+                    for (int i = 0; i < scaledBytes.Length; i++)
                     {
-                        array[i] = Convert.ToByte(text[i]);
+                        scaledBytes[i] = Convert.ToByte(scaledText[i]);
                     }
 
-                    return array;
+                    return scaledBytes;
                 }
 
                 // Integer input is zero-padded to four digits. For example, 7 becomes "0007". As in
                 // the decimal branch, a negative value uses one fewer digit: -5 becomes "-005".
                 int value = Convert.ToInt32(textBox.Text);
-                string text2 = !(value < 0) ? $"{value:0000}" : $"{value:000}";
-                byte[] array2 = new byte[4];
-                for (int j = 0; j < array2.Length; j++)
+                string integerText = !(value < 0) ? $"{value:0000}" : $"{value:000}";
+                byte[] integerBytes = new byte[4];
+                for (int j = 0; j < integerBytes.Length; j++)
                 {
-                    array2[j] = Convert.ToByte(text2[j]);
+                    integerBytes[j] = Convert.ToByte(integerText[j]);
                 }
 
-                return array2;
+                return integerBytes;
             }
 
             // A combo-box row sends the selected index, not the item text. For example, index 2
             // becomes "0002".
-            string text3 = $"{cbBox.SelectedIndex:0000}";
-            byte[] array3 = new byte[4];
-            for (int k = 0; k < array3.Length; k++)
+            string indexText = $"{cbBox.SelectedIndex:0000}";
+            byte[] indexBytes = new byte[4];
+            for (int k = 0; k < indexBytes.Length; k++)
             {
-                array3[k] = Convert.ToByte(text3[k]);
+                indexBytes[k] = Convert.ToByte(indexText[k]);
             }
 
-            return array3;
+            return indexBytes;
         }
     }
 
