@@ -28,13 +28,13 @@ namespace EPMon {
         /// </summary>
         public TextBoxForGeneral(Lag lag, byte NumberOfDecimalDigit, byte length, float hilimit, float lowlimit) {
             this.lag = lag;
-            String DefaultFont = lag.get_string(Lag.strList.Font);
+            String fontName = lag.get_string(Lag.strList.Font);
 
             this.BackColor = Color.White;
             this.Size = new Size(90, 18);
             this.BorderStyle = BorderStyle.Fixed3D;
             this.TextAlign = System.Windows.Forms.HorizontalAlignment.Right;
-            this.Font = new Font(DefaultFont, 10, FontStyle.Regular);
+            this.Font = new Font(fontName, 10, FontStyle.Regular);
             this.MaxLength = length;
             this.Hi = hilimit;
             this.Low = lowlimit;
@@ -546,19 +546,19 @@ namespace EPMon {
             // limit and the current low limit and NODD. The LowLimit setter does not do this.
             set {
                 //入力できる最大文字数を文字の長いほうに設定
-                String v = value.ToString();
-                String Low = this.Low.ToString();
-                if (v.Length >= Low.Length) {
+                String HiStr = value.ToString();
+                String LowStr = this.Low.ToString();
+                if (HiStr.Length >= LowStr.Length) {
                     if (NODD == 0) {
-                        this.MaxLength = v.Length;
+                        this.MaxLength = HiStr.Length;
                     } else {
-                        this.MaxLength = v.Length + NODD + 1;
+                        this.MaxLength = HiStr.Length + NODD + 1;
                     }
                 } else {
                     if (NODD == 0) {
-                        this.MaxLength = Low.Length;
+                        this.MaxLength = LowStr.Length;
                     } else {
-                        this.MaxLength = Low.Length + NODD + 1;
+                        this.MaxLength = LowStr.Length + NODD + 1;
                     }
                 }
                 this.Hi = value;
