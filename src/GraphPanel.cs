@@ -278,7 +278,7 @@ public class GraphPanel : System.Windows.Forms.Panel
                     // Stops once the start of the view reaches the first key.
                     if (StartTime > lstData.Keys[0])
                     {
-                        StartTime -= new TimeSpan(0, 0, Convert.ToInt32(TimeScale));
+                        StartTime -= new TimeSpan(0, 0, (int)TimeScale);
                     }
                     else
                     {
@@ -293,7 +293,7 @@ public class GraphPanel : System.Windows.Forms.Panel
                     }
                     if (StartTime > lstDataOld.Keys[0])
                     {
-                        StartTime -= new TimeSpan(0, 0, Convert.ToInt32(TimeScale));
+                        StartTime -= new TimeSpan(0, 0, (int)TimeScale);
                     }
                     else
                     {
@@ -312,7 +312,7 @@ public class GraphPanel : System.Windows.Forms.Panel
                     // set by the StartTime setter.
                     if (endTime < lstData.Keys[lstData.Count - 1])
                     {
-                        StartTime += new TimeSpan(0, 0, Convert.ToInt32(TimeScale));
+                        StartTime += new TimeSpan(0, 0, (int)TimeScale);
                     }
                     else
                     {
@@ -327,7 +327,7 @@ public class GraphPanel : System.Windows.Forms.Panel
                     }
                     if (endTime < lstDataOld.Keys[lstDataOld.Count - 1])
                     {
-                        StartTime += new TimeSpan(0, 0, Convert.ToInt32(TimeScale));
+                        StartTime += new TimeSpan(0, 0, (int)TimeScale);
                     }
                     else
                     {
@@ -367,7 +367,7 @@ public class GraphPanel : System.Windows.Forms.Panel
                 case enumTimeScale.Min10:
                 case enumTimeScale.Min30:
                     int minute = value.Minute;
-                    minute -= minute % Convert.ToInt32((int)timeScale / 60);
+                    minute -= minute % ((int)timeScale / 60);
                     startTime = new DateTime(value.Year, value.Month, value.Day, value.Hour, minute, 0);
                     break;
                 case enumTimeScale.Hour1:
@@ -377,7 +377,7 @@ public class GraphPanel : System.Windows.Forms.Panel
                 case enumTimeScale.Hour4:
                 case enumTimeScale.Hour6:
                     int hour = value.Hour;
-                    hour -= hour % Convert.ToInt32((int)timeScale / 3600);
+                    hour -= hour % ((int)timeScale / 3600);
                     startTime = new DateTime(value.Year, value.Month, value.Day, hour, 0, 0);
                     break;
             }
@@ -820,15 +820,15 @@ public class GraphPanel : System.Windows.Forms.Panel
         for (int i = 1; i < 12; i++)
         {
             e.Graphics.DrawLine(pen,
-                new Point(Convert.ToInt32(i * (PB.Width / 12)), 0),
-                new Point(Convert.ToInt32(i * (PB.Width / 12)), PB.Height));
+                new Point(i * (PB.Width / 12), 0),
+                new Point(i * (PB.Width / 12), PB.Height));
         }
         // 9 inner lines at 50 px steps (500 / 10).
         for (int i = 1; i < 10; i++)
         {
             e.Graphics.DrawLine(pen,
-                new Point(0, Convert.ToInt32(i * (PB.Height / 10))),
-                new Point(PB.Width, Convert.ToInt32(i * (PB.Height / 10))));
+                new Point(0, i * (PB.Height / 10)),
+                new Point(PB.Width, i * (PB.Height / 10)));
         }
         pen.Dispose();
     }

@@ -126,9 +126,9 @@ public class MainForm : Form
         this.Size = new Size( FormWidth, 680 );
         this.Icon = EPMon.Properties.Resources.graph;
 
-        // Toggles KeyPreview, which defaults to false, so the form sees key presses before its
-        // child controls and OnKeyDown receives the arrow, keypad and F-keys.
-        this.KeyPreview = this.KeyPreview == false;
+        // The form sees key presses before its child controls, so OnKeyDown receives the arrow,
+        // keypad and F-keys.
+        this.KeyPreview = true;
 
         // Create Main Graph
         GP = new GraphPanel( lag,ref lstData, ref lstDataOld );
@@ -1059,7 +1059,7 @@ public class MainForm : Form
             // are swallowed and leave buf empty, which then fails the header parse and returns.
             sr = new StreamReader(new FileStream(FileName, FileMode.Open, FileAccess.Read, FileShare.ReadWrite),
                                    Encoding.GetEncoding( lag.get_string( Lag.strList.Encode ) ) );
-            buf = sr.ReadToEnd().ToString();
+            buf = sr.ReadToEnd();
         }
         catch
         {
