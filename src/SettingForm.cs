@@ -239,7 +239,7 @@ public class SettingForm : Form
         this.Controls.Add(closeButton);
 
         TimerCallback timerDelegate = new TimerCallback(AsyncScan);
-        timer1 = new System.Threading.Timer(timerDelegate, null, -1, -1);
+        timer1 = new System.Threading.Timer(timerDelegate, null, Timeout.Infinite, Timeout.Infinite);
     }
 
     private void fileMenuItem_Click(object sender, EventArgs e)
@@ -490,7 +490,7 @@ public class SettingForm : Form
         SendData(Convert.ToSingle(SDG[2, CurrentStepNumber].Value));
 
         SendData2(TempState.Run, false);
-        // First tick after 500 ms, then every 500 ms; Change(-1, -1) in InsideStop disables it.
+        // First tick after 500 ms, then every 500 ms; InsideStop disables it with Timeout.Infinite.
         timer1.Change(500, 500);
     }
     public void Stop()
@@ -505,7 +505,7 @@ public class SettingForm : Form
     {
         skipButton.Hide();
         pauseButton.Hide();
-        timer1.Change(-1, -1);
+        timer1.Change(Timeout.Infinite, Timeout.Infinite);
 
         SendData2(TempState.Stop, isButtonClick);
         CurrentStepNumber = 0;
@@ -819,7 +819,7 @@ public class SettingForm : Form
         try
         {
             sr = new StreamReader(new FileStream(FileName, FileMode.Open, FileAccess.Read, FileShare.ReadWrite), Encoding.GetEncoding(lag.get_string(Lag.strList.Encode)));
-            csvData = sr.ReadToEnd().ToString();
+            csvData = sr.ReadToEnd();
         }
         catch (Exception ex)
         {
