@@ -2178,7 +2178,7 @@ public class ParameterSettingForm : Form
       // The encoding comes from the language settings, so a file saved under one encoding setting
       // should be read under the same one. A file that cannot be read is reported and loads nothing.
       objReader = new StreamReader(new FileStream(FileName, FileMode.Open, FileAccess.Read, FileShare.ReadWrite), Encoding.GetEncoding(lag.get_string(Lag.strList.Encode)));
-      strWork = objReader.ReadToEnd().ToString();
+      strWork = objReader.ReadToEnd();
     }
     catch
     {
