@@ -30,8 +30,8 @@ public class DataStrage {
         Collect = method;
         hd = new Header(lag, DateTime.Now);
         timerDelegate = new System.Threading.TimerCallback(AsyncStarage);
-        // Due time and period of -1 create the timer stopped; Start arms it.
-        ScanTimer = new System.Threading.Timer(timerDelegate, null, -1, -1);
+        // The timer is created stopped; Start arms it.
+        ScanTimer = new System.Threading.Timer(timerDelegate, null, System.Threading.Timeout.Infinite, System.Threading.Timeout.Infinite);
     }
 
     public void Start() {
@@ -47,7 +47,7 @@ public class DataStrage {
 
     public void Stop() {
         try {
-            ScanTimer.Change(-1, -1);
+            ScanTimer.Change(System.Threading.Timeout.Infinite, System.Threading.Timeout.Infinite);
             state = enumComState.Stop;
             // まだ記録の可能身体 And まだ出力してない。
             lock (lstData1min) {

@@ -122,7 +122,7 @@ public class DesignedButton : Button
         float fSize = 20f;
         SizeF stringSize;
         stringSize = new SizeF();
-        FontStyle fs = (lag.get_language() == Lag.langList.Japanese) ? FontStyle.Bold : FontStyle.Bold;
+        FontStyle fs = FontStyle.Bold;
         string caption;
         // This starts at 20pt and shrinks by 0.1pt until the text fits within 90% of both sides; a
         // new Font is created on every step.
