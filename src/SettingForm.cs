@@ -238,8 +238,7 @@ public class SettingForm : Form
         closeButton.MouseLeave += new EventHandler(Button_MouseLeave);
         this.Controls.Add(closeButton);
 
-        TimerCallback timerDelegate = new TimerCallback(AsyncScan);
-        timer1 = new System.Threading.Timer(timerDelegate, null, Timeout.Infinite, Timeout.Infinite);
+        timer1 = new System.Threading.Timer(AsyncScan, null, Timeout.Infinite, Timeout.Infinite);
     }
 
     private void fileMenuItem_Click(object sender, EventArgs e)
